@@ -260,6 +260,7 @@ namespace FreeYouTubeToMp3Downloader
                                 //Rename to alac
                                 System.IO.File.Copy(AudioOutput, fileName + ".alac", true);
                                 System.IO.File.Delete(AudioOutput);
+                                AudioOutput = fileName + ".alac";
                             }
 
                         //ADD ID3 TAGS

@@ -454,7 +454,7 @@ namespace FreeYouTubeToMp3Downloader
             LoadIcons();
             CreateRibbonBar();
 
-            StatusBar pStatusBar = null;
+            XtremeCommandBars.StatusBar pStatusBar = null;
             pStatusBar = CommandBars.StatusBar;
             pStatusBar.Visible = true;
             pStatusBar.AddPane(0);
@@ -575,7 +575,7 @@ namespace FreeYouTubeToMp3Downloader
             else if (cboLanguages.SelectedIndex == 4)
                 cci = System.Globalization.CultureInfo.CreateSpecificCulture("ja-JP");
             else if (cboLanguages.SelectedIndex == 5)
-                cci = System.Globalization.CultureInfo.CreateSpecificCulture("tl-TL");
+                cci = System.Globalization.CultureInfo.CreateSpecificCulture("fil-PH");
 
             // The strings for the chosen culture are loaded before SetLanguage so the labels it
             // sets come from that language.

@@ -35,7 +35,7 @@ namespace FreeYouTubeToMp3Downloader
         public CommandBarGalleryItems GalleryColorItems;
         public CommandBarGalleryItems GalleryLargeColorItems;
         public CommandBarsGlobalSettings CommandBarsGlobalSettings;
-        public static AxSkinFramework skinFramework;
+        public AxSkinFramework skinFramework;
 
         //----Presets
         private string[] mPresets;
