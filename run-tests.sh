@@ -5,6 +5,9 @@ cd "$(dirname "$0")"
 bash ./deps.sh
 dotnet build FreeYouTubeToMp3Downloader.slnx -nologo -v q
 out=tests/FreeYouTubeToMp3Downloader.Tests/bin/Debug/net48
-export MONO_IOMAP=all PATH="$PWD/stubs/bin:$PATH"
+# The tests save the program's settings: a home of their own keeps the user's registry (~/.mono/registry) untouched.
+home=$(mktemp -d)
+trap 'rm -rf "$home"' EXIT
+export HOME=$home MONO_IOMAP=all PATH="$PWD/stubs/bin:$PATH"
 run="mono $out/xunit.console.exe $out/FreeYouTubeToMp3Downloader.Tests.dll -noappdomain -parallel none"
 if [ -n "$DISPLAY" ]; then $run; else xvfb-run -a -s "-screen 0 1024x768x24" $run; fi

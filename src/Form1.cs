@@ -316,6 +316,7 @@ namespace FreeYouTubeToMp3Downloader
                                             {
                                                 lstVideos.RemoveItem(lstVideos.ListCount - 1);
                                                 lstURLs.Items.RemoveAt(lstURLs.Items.Count - 1);
+                                                UseWaitCursor = false;
                                                 return;
                                             }
                                         }
@@ -323,6 +324,7 @@ namespace FreeYouTubeToMp3Downloader
                                         {
                                                 lstVideos.RemoveItem(lstVideos.ListCount - 1);
                                                 lstURLs.Items.RemoveAt(lstURLs.Items.Count - 1);
+                                                UseWaitCursor = false;
                                                 return;
                                         }
                                     }
@@ -463,6 +465,7 @@ namespace FreeYouTubeToMp3Downloader
                                 MessageBox.Show("Unable to load the youtube URL. Make sure it is not private video.", "Unable To Load YouTube URL", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                                 lstVideos.RemoveItem(lstVideos.ListCount - 1);
                                 lstURLs.Items.RemoveAt(lstURLs.Items.Count - 1);
+                                UseWaitCursor = false;
                             }
                         
                 }

@@ -1,0 +1,234 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Windows.Forms;
+using AxXtremeSuiteControls;
+using Xunit;
+
+namespace FreeYouTubeToMp3Downloader.Tests
+{
+    public class AddLinkTests : IDisposable
+    {
+        private const string Watch = "http://www.youtube.com/watch?v=";
+        private const string List = "http://www.youtube.com/playlist?list=PLtwo";
+        private readonly VideoSite.VideoSiteServer site;
+
+        public AddLinkTests()
+        {
+            string dir = Ui.Temp("addlink-library");
+            Video(dir, "clip1", "First Clip", "May 1, 2012");
+            Video(dir, "clip2", "Second Clip", "June 15, 2012");
+            Video(dir, "clip3", "Third Clip", "July 4, 2012");
+            Directory.CreateDirectory(Path.Combine(dir, "playlists"));
+            File.WriteAllLines(Path.Combine(dir, "playlists", "PLtwo.txt"), new[] { "Two Clips", "clip1", "clip2" });
+            site = new VideoSite.VideoSiteServer(dir, 0);
+            site.Start();
+            System.Net.WebRequest.DefaultWebProxy = new System.Net.WebProxy("127.0.0.1", site.Port);
+        }
+
+        public void Dispose()
+        {
+            site.Dispose();
+        }
+
+        private static void Video(string dir, string id, string title, string date)
+        {
+            string d = Path.Combine(dir, "videos", id);
+            Directory.CreateDirectory(d);
+            File.WriteAllLines(Path.Combine(d, "info.txt"), new[] { title, date });
+            using (Bitmap thumb = new Bitmap(120, 90))
+            {
+                thumb.Save(Path.Combine(d, "thumb.jpg"), ImageFormat.Jpeg);
+            }
+        }
+
+        private Form1 Open()
+        {
+            Form1 form = Ui.Open();
+            Ui.Get<ComboBox>(form, "cboProxy").SelectedIndex = 2;
+            Ui.Get<TextBox>(form, "txtProxyAddress").Text = "127.0.0.1";
+            Ui.Get<TextBox>(form, "txtProxyPort").Text = site.Port.ToString();
+            Ui.Get<TextBox>(form, "txtProxyUsername").Text = "someone";
+            return form;
+        }
+
+        /// <summary>Ribbon Add URL with the link typed into the input box; other dialogs get the answer.</summary>
+        private static List<string> Add(Form1 form, string url, DialogResult answer = DialogResult.OK)
+        {
+            List<string> seen = Ui.Answer(f =>
+            {
+                TextBox box = f.Controls.OfType<TextBox>().FirstOrDefault();
+                if (box == null) return answer;
+                box.Text = url;
+                return DialogResult.OK;
+            });
+            Ui.Ribbon(form, 9001);
+            Ui.StopAnswering();
+            return seen.Where(c => c != "Add YouTube URL").ToList();
+        }
+
+        private static string[] Rows(Form1 form)
+        {
+            AxListBox list = Ui.Get<AxListBox>(form, "lstVideos");
+            Assert.Equal(list.ListCount, Ui.Get<ListBox>(form, "lstURLs").Items.Count);
+            Assert.Equal(list.ListCount, Ui.Get<List<Tags>>(form, "mTags").Count);
+            return Enumerable.Range(0, list.ListCount).Select(i => list.get_List(i)).ToArray();
+        }
+
+        private static string Status(string row)
+        {
+            return Regex.Match(row, "Grid.Row='1' Text='([^']*)'").Groups[1].Value;
+        }
+
+        [Fact]
+        public void VideoLinkShowsThumbnailTitleAndReadyAndMakesTags()
+        {
+            Form1 form = Open();
+            try
+            {
+                Assert.Empty(Add(form, Watch + "clip1&feature=related"));
+                string row = Rows(form).Single();
+                Assert.Contains("Text='First Clip ", row);
+                Assert.Equal("Ready for download", Status(row));
+                string thumb = Regex.Match(row, "<Image Source='file://([^']*)'").Groups[1].Value;
+                using (Image image = Image.FromFile(thumb))
+                {
+                    Assert.InRange(image.Width, 60, 67);
+                    Assert.Equal(50, image.Height);
+                }
+                Tags tags = Ui.Get<List<Tags>>(form, "mTags")[0];
+                Assert.Equal("First Clip", tags.Title);
+                Assert.Equal(new DateTime(2012, 5, 1).ToShortDateString(), tags.UploadDate);
+                Assert.Equal(thumb, tags.ArtWorkFile);
+                Assert.Equal(Watch + "clip1", Ui.Get<ListBox>(form, "lstURLs").Items[0]);
+            }
+            finally
+            {
+                Ui.Close(form);
+            }
+        }
+
+        [Fact]
+        public void PlaylistShowsItsCountAndItsVideosAreAskedAboutOrDropped()
+        {
+            Form1 form = Open();
+            try
+            {
+                Add(form, List);
+                string row = Rows(form).Single();
+                Assert.Contains("Text='Two Clips ", row);
+                Assert.Equal("Ready for download - [2 video(s)]", Status(row));
+
+                Assert.Equal(new[] { "Video Exists In Playlist" }, Add(form, Watch + "clip2", DialogResult.No));
+                Assert.Single(Rows(form));
+                Ui.Get<CheckBox>(form, "chkNotifyPlaylist").Checked = false;
+                Assert.Empty(Add(form, Watch + "clip1"));
+                Assert.Single(Rows(form));
+                Add(form, Watch + "clip3");
+                Assert.Equal(2, Rows(form).Length);
+            }
+            finally
+            {
+                Ui.Close(form);
+            }
+        }
+
+        [Fact]
+        public void SameLinkAgainAsksToRedownload()
+        {
+            Form1 form = Open();
+            try
+            {
+                Add(form, Watch + "clip1");
+                Add(form, Watch + "clip2");
+                Assert.Equal(new[] { "Redownload URL" }, Add(form, Watch + "clip1", DialogResult.No));
+                Assert.Equal(2, Rows(form).Length);
+                Assert.Equal(new[] { "Redownload URL" }, Add(form, Watch + "clip1", DialogResult.Yes));
+                string[] rows = Rows(form);
+                Assert.Contains("Second Clip", rows[0]);
+                Assert.Contains("First Clip", rows[1]);
+                Assert.Equal("Ready for download", Status(rows[1]));
+                Assert.Equal(Watch + "clip1", Ui.Get<ListBox>(form, "lstURLs").Items[1]);
+            }
+            finally
+            {
+                Ui.Close(form);
+            }
+        }
+
+        [Fact]
+        public void UnknownVideoAndIncompleteProxyLeaveNoRow()
+        {
+            Form1 form = Open();
+            try
+            {
+                Assert.Equal(new[] { "Unable To Load YouTube URL" }, Add(form, Watch + "nosuchclip"));
+                Assert.Empty(Rows(form));
+                Assert.False(form.UseWaitCursor);
+                Add(form, Watch + "clip1");
+                Assert.Equal("Ready for download", Status(Rows(form).Single()));
+
+                Ui.Get<TextBox>(form, "txtProxyUsername").Text = "";
+                Assert.Equal(new[] { "Input Valid Proxy" }, Add(form, Watch + "clip2"));
+                Assert.Single(Rows(form));
+            }
+            finally
+            {
+                Ui.Close(form);
+            }
+        }
+
+        [Fact]
+        public void PasteVKeyAndAutoPasteAddEveryLink()
+        {
+            Form1 form = Open();
+            try
+            {
+                List<string> asked = Ui.Answer(f => DialogResult.No);
+                Clipboard.SetText(Watch + "clip1\r\nnot a link\r\n" + Watch + "clip2");
+                Ui.Click(form, "btnPaste");
+                Assert.Equal(2, Rows(form).Length);
+
+                Clipboard.SetText(List);
+                Ui.Raise(Ui.Get<AxListBox>(form, "lstVideos"), "KeyUpEvent", new _DListBoxEvents_KeyUpEvent(86, 0));
+                Assert.Contains("[2 video(s)]", Rows(form)[2]);
+
+                Ui.Get<CheckBox>(form, "chkAutoPaste").Checked = true;
+                Clipboard.SetText(Watch + "clip3");
+                Assert.True(Ui.Pump(() => Rows(form).Length == 4 && Status(Rows(form)[3]) == "Ready for download"));
+                Ui.Pump(() => false, 1000);
+                Assert.Empty(asked);
+            }
+            finally
+            {
+                Ui.Close(form);
+            }
+        }
+
+        [Fact]
+        public void AutoDownloadStartsTheRowAtOnceOrQueuesItAtLimitZero()
+        {
+            Form1 form = Open();
+            try
+            {
+                Ui.Get<TextBox>(form, "txtOutputFolder").Text = Ui.Temp("addlink-out") + "\\";
+                Ui.Get<CheckBox>(form, "chkAutoDownload").Checked = true;
+                Add(form, Watch + "clip1");
+                Assert.Equal("Download Started...Please Wait.", Status(Rows(form)[0]));
+
+                Ui.Get<TextBox>(form, "txtDownloadLimit").Text = "0";
+                Add(form, Watch + "clip2");
+                Assert.Equal("Queued", Status(Rows(form)[1]));
+                Assert.True(Ui.Pump(() => Status(Rows(form)[0]) != "Download Started...Please Wait."));
+            }
+            finally
+            {
+                Ui.Close(form);
+            }
+        }
+    }
+}
