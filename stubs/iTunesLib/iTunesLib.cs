@@ -80,7 +80,8 @@ namespace iTunesLib
 
         public void AddFile(string path)
         {
-            File.AppendAllLines(file, new[] { path });
+            // The program gives Windows paths; the file keeps them with this system's separator.
+            File.AppendAllLines(file, new[] { path.Replace('\\', Path.DirectorySeparatorChar) });
         }
     }
 }
