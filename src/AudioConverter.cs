@@ -272,7 +272,12 @@ namespace FreeYouTubeToMp3Downloader
                             processexited = false;
                             ps = new Process();
                             ps.StartInfo.FileName = Application.StartupPath + Helper.Chr(92) + AudioProgram2;
-                            ps.StartInfo.Arguments = "--tt " + Helper.Chr(34) + EscapeArgument(pTag.Title.ToString().Replace("Original_Video_Name", pVideoTitle).Trim()) + Helper.Chr(34) +
+                            //Keep the preset's quality: lame encodes the file again while adding the tags
+                            string LameQuality = Bitrate.Replace(" -ab ", "-b ").Replace("K", "") + " ";
+                            if (pAudioFormat.IndexOf("Lame Insane") >= 0) LameQuality = "--preset insane -m j" + Bitratetype + " ";
+                            else if (pAudioFormat.IndexOf("Lame Extreme") >= 0) LameQuality = "--preset extreme -m j" + Bitratetype + " ";
+                            else if (pAudioFormat.IndexOf("Lame Standard") >= 0) LameQuality = "--preset standard -m j" + Bitratetype + " ";
+                            ps.StartInfo.Arguments = LameQuality + "--tt " + Helper.Chr(34) + EscapeArgument(pTag.Title.ToString().Replace("Original_Video_Name", pVideoTitle).Trim()) + Helper.Chr(34) +
                                 " --ta " + Helper.Chr(34) + EscapeArgument(pTag.Artist) + Helper.Chr(34) +
                                 " --tl " + Helper.Chr(34) + EscapeArgument(pTag.Album) + Helper.Chr(34) +
                                 " --ty " + Helper.Chr(34) + EscapeArgument(pTag.Year) + Helper.Chr(34) +

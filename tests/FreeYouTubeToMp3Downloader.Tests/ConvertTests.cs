@@ -139,7 +139,7 @@ namespace FreeYouTubeToMp3Downloader.Tests
         }
 
         [Fact]
-        public void LamePresetGoesThroughLame()
+        public void Mp3PresetsKeepTheirQualityAndLamePresetGoesThroughLame()
         {
             string dir = Video("convert-lame");
             string log = Path.Combine(Application.StartupPath, "FreeYouTubeToMp3Downloader.log");
@@ -147,7 +147,11 @@ namespace FreeYouTubeToMp3Downloader.Tests
             string[] presets = File.ReadAllLines(Path.Combine(Application.StartupPath, "Preset.ini"));
             Assert.True(new AudioConverter().ConvertToMP3(dir + "\\v.mp4", "Lame Standard (VBR)", presets, "Lame", new Tags(), false, true, false));
             Assert.Contains("Processing(LAME[VB3 Quality])", File.ReadAllText(log));
-            Assert.Contains("codec_name=mp3", Probe(Path.Combine(dir, "Lame.mp3")));
+            Assert.Contains("Xing", File.ReadAllText(Path.Combine(dir, "Lame.mp3"), System.Text.Encoding.ASCII));
+            Assert.True(Convert(dir, "MP3 64 kBit/s Mono", "Low"));
+            string probe = Probe(Path.Combine(dir, "Low.mp3"));
+            Assert.Contains("channels=1", probe);
+            Assert.Contains("bit_rate=64000", probe);
         }
 
         [Fact]
