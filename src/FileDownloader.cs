@@ -92,12 +92,13 @@ namespace FreeYouTubeToMp3Downloader
         public FileInfo CurrentFile { get; private set; }
 
         /// <summary>
-        /// 0 to 100, or NaN while the size of the current file is not known.
+        /// Whole percents from 0 to 100 (the form shows it as "NN%"), or NaN while the size of the
+        /// current file is not known.
         /// </summary>
         public double CurrentFilePercentage()
         {
             if (total <= 0) return double.NaN;
-            return received * 100.0 / total;
+            return Math.Floor(received * 100.0 / total);
         }
 
         public void Start()
@@ -218,6 +219,9 @@ namespace FreeYouTubeToMp3Downloader
             long offset = resume && File.Exists(path) ? new System.IO.FileInfo(path).Length : 0;
 
             HttpWebRequest req = (HttpWebRequest)WebRequest.Create(CurrentFile.Path);
+            // Each download holds a connection to the media host (or the proxy) until it ends, and
+            // the form's download limit, not the default of 2 a host, decides how many run at once.
+            req.ServicePoint.ConnectionLimit = int.MaxValue;
             if (offset > 0) req.AddRange(offset);
             lock (sync)
             {
