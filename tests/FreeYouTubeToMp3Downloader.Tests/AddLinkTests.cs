@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -20,14 +19,13 @@ namespace FreeYouTubeToMp3Downloader.Tests
         public AddLinkTests()
         {
             string dir = Ui.Temp("addlink-library");
-            Video(dir, "clip1", "First Clip", "May 1, 2012");
-            Video(dir, "clip2", "Second Clip", "June 15, 2012");
-            Video(dir, "clip3", "Third Clip", "July 4, 2012");
+            Ui.WriteLibraryVideo(dir, "clip1", "First Clip", "May 1, 2012");
+            Ui.WriteLibraryVideo(dir, "clip2", "Second Clip", "June 15, 2012");
+            Ui.WriteLibraryVideo(dir, "clip3", "Third Clip", "July 4, 2012");
             Directory.CreateDirectory(Path.Combine(dir, "playlists"));
             File.WriteAllLines(Path.Combine(dir, "playlists", "PLtwo.txt"), new[] { "Two Clips", "clip1", "clip2" });
             site = new VideoSite.VideoSiteServer(dir, 0);
             site.Start();
-            System.Net.WebRequest.DefaultWebProxy = new System.Net.WebProxy("127.0.0.1", site.Port);
         }
 
         public void Dispose()
@@ -35,48 +33,19 @@ namespace FreeYouTubeToMp3Downloader.Tests
             site.Dispose();
         }
 
-        private static void Video(string dir, string id, string title, string date)
-        {
-            string d = Path.Combine(dir, "videos", id);
-            Directory.CreateDirectory(d);
-            File.WriteAllLines(Path.Combine(d, "info.txt"), new[] { title, date });
-            using (Bitmap thumb = new Bitmap(120, 90))
-            {
-                thumb.Save(Path.Combine(d, "thumb.jpg"), ImageFormat.Jpeg);
-            }
-        }
-
         private Form1 Open()
         {
             Form1 form = Ui.Open();
-            Ui.Get<ComboBox>(form, "cboProxy").SelectedIndex = 2;
-            Ui.Get<TextBox>(form, "txtProxyAddress").Text = "127.0.0.1";
-            Ui.Get<TextBox>(form, "txtProxyPort").Text = site.Port.ToString();
-            Ui.Get<TextBox>(form, "txtProxyUsername").Text = "someone";
+            Ui.UseVideoSite(form, site);
             return form;
-        }
-
-        /// <summary>Ribbon Add URL with the link typed into the input box; other dialogs get the answer.</summary>
-        private static List<string> Add(Form1 form, string url, DialogResult answer = DialogResult.OK)
-        {
-            List<string> seen = Ui.Answer(f =>
-            {
-                TextBox box = f.Controls.OfType<TextBox>().FirstOrDefault();
-                if (box == null) return answer;
-                box.Text = url;
-                return DialogResult.OK;
-            });
-            Ui.Ribbon(form, 9001);
-            Ui.StopAnswering();
-            return seen.Where(c => c != "Add YouTube URL").ToList();
         }
 
         private static string[] Rows(Form1 form)
         {
-            AxListBox list = Ui.Get<AxListBox>(form, "lstVideos");
-            Assert.Equal(list.ListCount, Ui.Get<ListBox>(form, "lstURLs").Items.Count);
-            Assert.Equal(list.ListCount, Ui.Get<List<Tags>>(form, "mTags").Count);
-            return Enumerable.Range(0, list.ListCount).Select(i => list.get_List(i)).ToArray();
+            string[] rows = Ui.Rows(form);
+            Assert.Equal(rows.Length, Ui.Get<ListBox>(form, "lstURLs").Items.Count);
+            Assert.Equal(rows.Length, Ui.Get<List<Tags>>(form, "mTags").Count);
+            return rows;
         }
 
         private static string Status(string row)
@@ -90,7 +59,7 @@ namespace FreeYouTubeToMp3Downloader.Tests
             Form1 form = Open();
             try
             {
-                Assert.Empty(Add(form, Watch + "clip1&feature=related"));
+                Assert.Empty(Ui.AddLink(form, Watch + "clip1&feature=related"));
                 string row = Rows(form).Single();
                 Assert.Contains("Text='First Clip ", row);
                 Assert.Equal("Ready for download", Status(row));
@@ -118,17 +87,17 @@ namespace FreeYouTubeToMp3Downloader.Tests
             Form1 form = Open();
             try
             {
-                Add(form, List);
+                Ui.AddLink(form, List);
                 string row = Rows(form).Single();
                 Assert.Contains("Text='Two Clips ", row);
                 Assert.Equal("Ready for download - [2 video(s)]", Status(row));
 
-                Assert.Equal(new[] { "Video Exists In Playlist" }, Add(form, Watch + "clip2", DialogResult.No));
+                Assert.Equal(new[] { "Video Exists In Playlist" }, Ui.AddLink(form, Watch + "clip2", DialogResult.No));
                 Assert.Single(Rows(form));
                 Ui.Get<CheckBox>(form, "chkNotifyPlaylist").Checked = false;
-                Assert.Empty(Add(form, Watch + "clip1"));
+                Assert.Empty(Ui.AddLink(form, Watch + "clip1"));
                 Assert.Single(Rows(form));
-                Add(form, Watch + "clip3");
+                Ui.AddLink(form, Watch + "clip3");
                 Assert.Equal(2, Rows(form).Length);
             }
             finally
@@ -143,11 +112,11 @@ namespace FreeYouTubeToMp3Downloader.Tests
             Form1 form = Open();
             try
             {
-                Add(form, Watch + "clip1");
-                Add(form, Watch + "clip2");
-                Assert.Equal(new[] { "Redownload URL" }, Add(form, Watch + "clip1", DialogResult.No));
+                Ui.AddLink(form, Watch + "clip1");
+                Ui.AddLink(form, Watch + "clip2");
+                Assert.Equal(new[] { "Redownload URL" }, Ui.AddLink(form, Watch + "clip1", DialogResult.No));
                 Assert.Equal(2, Rows(form).Length);
-                Assert.Equal(new[] { "Redownload URL" }, Add(form, Watch + "clip1", DialogResult.Yes));
+                Assert.Equal(new[] { "Redownload URL" }, Ui.AddLink(form, Watch + "clip1", DialogResult.Yes));
                 string[] rows = Rows(form);
                 Assert.Contains("Second Clip", rows[0]);
                 Assert.Contains("First Clip", rows[1]);
@@ -166,14 +135,14 @@ namespace FreeYouTubeToMp3Downloader.Tests
             Form1 form = Open();
             try
             {
-                Assert.Equal(new[] { "Unable To Load YouTube URL" }, Add(form, Watch + "nosuchclip"));
+                Assert.Equal(new[] { "Unable To Load YouTube URL" }, Ui.AddLink(form, Watch + "nosuchclip"));
                 Assert.Empty(Rows(form));
                 Assert.False(form.UseWaitCursor);
-                Add(form, Watch + "clip1");
+                Ui.AddLink(form, Watch + "clip1");
                 Assert.Equal("Ready for download", Status(Rows(form).Single()));
 
                 Ui.Get<TextBox>(form, "txtProxyUsername").Text = "";
-                Assert.Equal(new[] { "Input Valid Proxy" }, Add(form, Watch + "clip2"));
+                Assert.Equal(new[] { "Input Valid Proxy" }, Ui.AddLink(form, Watch + "clip2"));
                 Assert.Single(Rows(form));
             }
             finally
@@ -194,7 +163,7 @@ namespace FreeYouTubeToMp3Downloader.Tests
                 Assert.Equal(2, Rows(form).Length);
 
                 Clipboard.SetText(List);
-                Ui.Raise(Ui.Get<AxListBox>(form, "lstVideos"), "KeyUpEvent", new _DListBoxEvents_KeyUpEvent(86, 0));
+                Ui.Raise(Ui.VideoList(form), "KeyUpEvent", new _DListBoxEvents_KeyUpEvent(86, 0));
                 Assert.Contains("[2 video(s)]", Rows(form)[2]);
 
                 Ui.Get<CheckBox>(form, "chkAutoPaste").Checked = true;
@@ -217,11 +186,11 @@ namespace FreeYouTubeToMp3Downloader.Tests
             {
                 Ui.Get<TextBox>(form, "txtOutputFolder").Text = Ui.Temp("addlink-out") + "\\";
                 Ui.Get<CheckBox>(form, "chkAutoDownload").Checked = true;
-                Add(form, Watch + "clip1");
+                Ui.AddLink(form, Watch + "clip1");
                 Assert.Equal("Download Started...Please Wait.", Status(Rows(form)[0]));
 
                 Ui.Get<TextBox>(form, "txtDownloadLimit").Text = "0";
-                Add(form, Watch + "clip2");
+                Ui.AddLink(form, Watch + "clip2");
                 Assert.Equal("Queued", Status(Rows(form)[1]));
                 Assert.True(Ui.Pump(() => Status(Rows(form)[0]) != "Download Started...Please Wait."));
             }

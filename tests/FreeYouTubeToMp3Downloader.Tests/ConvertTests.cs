@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
 using System.Windows.Forms;
 using AxXtremeSuiteControls;
 using Xunit;
@@ -41,11 +40,6 @@ namespace FreeYouTubeToMp3Downloader.Tests
             return Run("ffprobe", "-v error -show_format -show_streams \"" + file + "\"");
         }
 
-        private static T C<T>(Form1 form, string name)
-        {
-            return Ui.Get<T>(form, name);
-        }
-
         private static string[] Files(string dir)
         {
             return Directory.GetFiles(dir).Select(Path.GetFileName).OrderBy(f => f).ToArray();
@@ -60,13 +54,9 @@ namespace FreeYouTubeToMp3Downloader.Tests
                 Form1 form = Ui.Open();
                 try
                 {
-                    WebRequest.DefaultWebProxy = new WebProxy("127.0.0.1", site.Port);
-                    C<ComboBox>(form, "cboProxy").SelectedIndex = 2;
-                    C<TextBox>(form, "txtProxyAddress").Text = "127.0.0.1";
-                    C<TextBox>(form, "txtProxyPort").Text = site.Port.ToString();
-                    C<TextBox>(form, "txtProxyUsername").Text = "u";
-                    C<TextBox>(form, "txtOutputFolder").Text = output + "\\";
-                    foreach (string check in checks) C<CheckBox>(form, check).Checked = true;
+                    Ui.UseVideoSite(form, site);
+                    Ui.Get<TextBox>(form, "txtOutputFolder").Text = output + "\\";
+                    foreach (string check in checks) Ui.Get<CheckBox>(form, check).Checked = true;
                     test(form, output);
                 }
                 finally
@@ -76,29 +66,13 @@ namespace FreeYouTubeToMp3Downloader.Tests
             }
         }
 
-        private static void Add(Form1 form, string url)
-        {
-            Ui.Answer(f =>
-            {
-                f.Controls.OfType<TextBox>().First().Text = url;
-                return DialogResult.OK;
-            });
-            Ui.Ribbon(form, 9001);
-            Ui.StopAnswering();
-        }
-
-        private static string Row(Form1 form, int i)
-        {
-            return C<AxListBox>(form, "lstVideos").get_List(i);
-        }
-
         private static void Download(Form1 form, int i)
         {
-            AxListBox list = C<AxListBox>(form, "lstVideos");
+            AxListBox list = Ui.VideoList(form);
             for (int r = 0; r < list.ListCount; r++) list.set_Selected(r, r == i);
             Ui.Click(form, "btnDownload");
-            Ui.Pump(() => Row(form, i).Contains("Download Completed.") || Row(form, i).Contains("Error"), 60000);
-            Assert.Contains("Download Completed.", Row(form, i));
+            Ui.Pump(() => Ui.Row(form, i).Contains("Download Completed.") || Ui.Row(form, i).Contains("Error"), 60000);
+            Assert.Contains("Download Completed.", Ui.Row(form, i));
         }
 
         private static string Video(string name)
@@ -120,8 +94,8 @@ namespace FreeYouTubeToMp3Downloader.Tests
         {
             WithForm("convert-mp3", (form, output) =>
             {
-                Add(form, One);
-                C<AxListBox>(form, "lstVideos").set_Selected(0, true);
+                Ui.AddLink(form, One);
+                Ui.VideoList(form).set_Selected(0, true);
                 Ui.Answer(f =>
                 {
                     string[] values = { "txtArtist", "Artist A", "txtAlbum", "Album B", "txtYear", "2012", "txtTrackNo", "7", "txtGenre", "Rock", "txtComment", "Comment C" };
@@ -165,8 +139,8 @@ namespace FreeYouTubeToMp3Downloader.Tests
                 string[] codecs = { "", "aac", "wmav2", "vorbis", "pcm_s16le", "alac", "flac" };
                 for (int i = 1; i < files.Length; i++)
                 {
-                    C<ComboBox>(form, "cboFormats").SelectedIndex = i;
-                    string preset = C<ComboBox>(form, "cboAudioQuality").Text;
+                    Ui.Get<ComboBox>(form, "cboFormats").SelectedIndex = i;
+                    string preset = Ui.Get<ComboBox>(form, "cboAudioQuality").Text;
                     Assert.True(Convert(dir, preset, "Song"), preset);
                     Assert.Contains("codec_name=" + codecs[i], Probe(Path.Combine(dir, "Song." + files[i])));
                 }
@@ -182,11 +156,11 @@ namespace FreeYouTubeToMp3Downloader.Tests
         {
             WithForm("convert-naming", (form, output) =>
             {
-                Add(form, One);
-                C<TextBox>(form, "txtPrefix").Text = "Mix";
-                C<TextBox>(form, "txtPostfix").Text = "End";
-                C<ComboBox>(form, "cboSeparatingChar").SelectedIndex = 3;
-                string sample = C<Label>(form, "lblSampleOutput").Text.Split('#')[1];
+                Ui.AddLink(form, One);
+                Ui.Get<TextBox>(form, "txtPrefix").Text = "Mix";
+                Ui.Get<TextBox>(form, "txtPostfix").Text = "End";
+                Ui.Get<ComboBox>(form, "cboSeparatingChar").SelectedIndex = 3;
+                string sample = Ui.Get<Label>(form, "lblSampleOutput").Text.Split('#')[1];
                 Download(form, 0);
                 string upload = DateTime.Parse("May 1, 2012").ToShortDateString().Replace("/", "_");
                 Assert.Equal(new[] { "001-" + sample.Replace("Original_Video_Name", "Bars and Tone One").Replace("1_1_2000", upload) + ".mp3" }, Files(output));
@@ -210,7 +184,7 @@ namespace FreeYouTubeToMp3Downloader.Tests
         {
             WithForm("convert-save", (form, output) =>
             {
-                Add(form, One);
+                Ui.AddLink(form, One);
                 Download(form, 0);
                 Assert.Equal(new[] { "Bars and Tone One [MP4 Video - HD 720p].mp4", "Bars and Tone One.mp3" }, Files(output));
             }, "chkSaveOriginal");
@@ -221,7 +195,7 @@ namespace FreeYouTubeToMp3Downloader.Tests
         {
             WithForm("convert-playlist", (form, output) =>
             {
-                Add(form, "http://www.youtube.com/playlist?list=PLaaaaaaaaaaaaaaa1");
+                Ui.AddLink(form, "http://www.youtube.com/playlist?list=PLaaaaaaaaaaaaaaa1");
                 Download(form, 0);
                 Assert.Equal(new[] { "001_Bars and Tone One.mp3", "002_Bars and Tone Two.mp3" }, Files(output));
             }, "chkAddNumber");
@@ -254,7 +228,7 @@ namespace FreeYouTubeToMp3Downloader.Tests
             File.Delete(log);
             WithForm("convert-log", (form, output) =>
             {
-                Add(form, One);
+                Ui.AddLink(form, One);
                 Download(form, 0);
                 string text = File.ReadAllText(log);
                 foreach (string step in new[] { "URL (" + One + ") Loaded", "Downloading Bars and Tone One", "Download Completed for Bars and Tone One", "Converting To Audio Bars and Tone One", "Processing(FFMPEG)", "Processing(LAME[MP3 Tags])", "Conversion success for Bars and Tone One" })
@@ -269,9 +243,9 @@ namespace FreeYouTubeToMp3Downloader.Tests
             Environment.SetEnvironmentVariable("SHUTDOWN_STANDIN_LOG", record);
             WithForm("convert-turnoff", (form, output) =>
             {
-                Add(form, One);
-                Add(form, "http://www.youtube.com/watch?v=aaaaaaaaaa2");
-                C<CheckBox>(form, "chkTurnOff").Checked = true;
+                Ui.AddLink(form, One);
+                Ui.AddLink(form, "http://www.youtube.com/watch?v=aaaaaaaaaa2");
+                Ui.Get<CheckBox>(form, "chkTurnOff").Checked = true;
                 Download(form, 0);
                 Ui.Pump(() => false, 2500);
                 Assert.False(File.Exists(record));

@@ -23,13 +23,11 @@ namespace FreeYouTubeToMp3Downloader.Tests
         private readonly List<string> requests = new List<string>();
         private Form1 form;
         private List<string> seen;
-        private string link;
 
         public DownloadTests()
         {
             site = new VideoSite.VideoSiteServer(library.Value, 0);
             site.Start();
-            WebRequest.DefaultWebProxy = new WebProxy("127.0.0.1", site.Port);
         }
 
         public void Dispose()
@@ -44,10 +42,10 @@ namespace FreeYouTubeToMp3Downloader.Tests
         {
             Open("2", Watch + "aaaaaaaaaa1", Watch + "aaaaaaaaaa2", Watch + "aaaaaaaaaa3");
             Ui.Ribbon(form, 9003);
-            Assert.Contains("Download Started...", Row(0));
-            Assert.Contains("Download Started...", Row(1));
-            Assert.Contains("'Queued'", Row(2));
-            Assert.True(Ui.Pump(() => Enumerable.Range(0, 3).All(i => Row(i).Contains("Download Completed.")), 60000));
+            Assert.Contains("Download Started...", Ui.Row(form, 0));
+            Assert.Contains("Download Started...", Ui.Row(form, 1));
+            Assert.Contains("'Queued'", Ui.Row(form, 2));
+            Assert.True(Ui.Pump(() => Enumerable.Range(0, 3).All(i => Ui.Row(form, i).Contains("Download Completed.")), 60000));
             Same("aaaaaaaaaa1", Saved("Bars and Tone One"));
             Same("aaaaaaaaaa2", Saved("Bars and Tone Two"));
             Same("aaaaaaaaaa3", Saved("Clip aaaaaaaaaa3"));
@@ -66,12 +64,12 @@ namespace FreeYouTubeToMp3Downloader.Tests
             string file = Saved("Clip bbbbbbbbbb1");
             long part = File.Exists(file) ? new FileInfo(file).Length : 0;
             Ui.Pump(() => false, 1200);
-            Assert.Contains("'Paused'", Row(0));
+            Assert.Contains("'Paused'", Ui.Row(form, 0));
             Assert.Equal("Resume", Ui.Get<AxXtremeSuiteControls.AxPushButton>(form, "btnPause").Caption);
             Assert.Equal(part, File.Exists(file) ? new FileInfo(file).Length : 0);
             Assert.True(part < Media("bbbbbbbbbb1").Length);
             Ui.Click(form, "btnPause");
-            Assert.True(Ui.Pump(() => Row(0).Contains("Download Completed."), 60000));
+            Assert.True(Ui.Pump(() => Ui.Row(form, 0).Contains("Download Completed."), 60000));
             Same("bbbbbbbbbb1", file);
         }
 
@@ -84,7 +82,7 @@ namespace FreeYouTubeToMp3Downloader.Tests
             Ui.Click(form, "btnDownload");
             Select(1);
             Ui.Click(form, "btnDownload");
-            Assert.True(Ui.Pump(() => Regex.IsMatch(Row(0), @">\d+%</Bold>") && Regex.IsMatch(Row(1), @">\d+%</Bold>")));
+            Assert.True(Ui.Pump(() => Regex.IsMatch(Ui.Row(form, 0), @">\d+%</Bold>") && Regex.IsMatch(Ui.Row(form, 1), @">\d+%</Bold>")));
             Select(0);
             Ui.Click(form, "btnRemove");
             Select(0);
@@ -92,7 +90,7 @@ namespace FreeYouTubeToMp3Downloader.Tests
             Ui.Pump(() => false, 1000);
             Assert.Empty(Directory.GetFiles(output));
             Assert.Empty(Downloaders());
-            Assert.Contains("Ready for download", Row(0));
+            Assert.Contains("Ready for download", Ui.Row(form, 0));
             Assert.Equal(Watch + "aaaaaaaaaa1", Ui.Get<ListBox>(form, "lstURLs").Items[0]);
             Assert.Equal(new[] { 1, 1, 1, 1, 1, 1 }, Counts());
         }
@@ -111,7 +109,7 @@ namespace FreeYouTubeToMp3Downloader.Tests
             Assert.True(form.Visible);
             Assert.Equal(new[] { 1, 1, 1, 1, 1, 1 }, Counts());
             mute.Stop();
-            Assert.True(Ui.Pump(() => Row(0).Contains("Could not download.")));
+            Assert.True(Ui.Pump(() => Ui.Row(form, 0).Contains("Could not download.")));
             Ui.Ribbon(form, 9002);
             Assert.Equal(new[] { 0, 0, 0, 0, 0, 0 }, Counts());
             Assert.Equal(2, seen.Count);
@@ -122,7 +120,7 @@ namespace FreeYouTubeToMp3Downloader.Tests
         {
             Open("3", Watch + "nnnnnnnnnn1");
             Ui.Ribbon(form, 9003);
-            Assert.True(Ui.Pump(() => Row(0).Contains("Could not download.")));
+            Assert.True(Ui.Pump(() => Ui.Row(form, 0).Contains("Could not download.")));
             Assert.Empty(Downloaders());
             Assert.Empty(seen);
         }
@@ -133,8 +131,8 @@ namespace FreeYouTubeToMp3Downloader.Tests
             Open("3", "http://www.youtube.com/playlist?list=PLbbbbbbbbbbbbbbb1");
             Ui.Get<System.Windows.Forms.Timer>(form, "timer2").Interval = 50;
             Ui.Ribbon(form, 9003);
-            Assert.True(Ui.Pump(() => Regex.IsMatch(Row(0), @"Downloading 1 of 2 \(\d+%\)")));
-            Assert.True(Ui.Pump(() => Row(0).Contains("Download Completed."), 60000));
+            Assert.True(Ui.Pump(() => Regex.IsMatch(Ui.Row(form, 0), @"Downloading 1 of 2 \(\d+%\)")));
+            Assert.True(Ui.Pump(() => Ui.Row(form, 0).Contains("Download Completed."), 60000));
             Same("bbbbbbbbbb1", Path.Combine(output, "Clip bbbbbbbbbb1.mp4"));
             Same("aaaaaaaaaa2", Path.Combine(output, "Bars and Tone Two.mp4"));
             Assert.Equal(2, Directory.GetFiles(output, "*.mp3").Length);
@@ -208,9 +206,7 @@ namespace FreeYouTubeToMp3Downloader.Tests
             string videos = Path.Combine(dir, "videos"), a1 = Path.Combine(videos, "aaaaaaaaaa1");
             foreach (string id in new[] { "aaaaaaaaaa3", "bbbbbbbbbb1", "bbbbbbbbbb2", "nnnnnnnnnn1" })
             {
-                Directory.CreateDirectory(Path.Combine(videos, id));
-                File.WriteAllText(Path.Combine(videos, id, "info.txt"), "Clip " + id + "\nMay 1, 2012\n");
-                File.Copy(Path.Combine(a1, "thumb.jpg"), Path.Combine(videos, id, "thumb.jpg"));
+                Ui.WriteLibraryVideo(dir, id, "Clip " + id, "May 1, 2012");
                 if (id[0] == 'n') continue;
                 File.Copy(Path.Combine(a1, "22.mp4"), Path.Combine(videos, id, "22.mp4"));
                 if (id[0] == 'b') using (FileStream f = File.OpenWrite(Path.Combine(videos, id, "22.mp4"))) f.SetLength(32000000);
@@ -280,45 +276,24 @@ namespace FreeYouTubeToMp3Downloader.Tests
         private void Open(string limit, params string[] links)
         {
             form = Ui.Open();
-            Ui.Get<ComboBox>(form, "cboProxy").SelectedIndex = 2;
-            Ui.Get<TextBox>(form, "txtProxyAddress").Text = "127.0.0.1";
-            Ui.Get<TextBox>(form, "txtProxyPort").Text = site.Port.ToString();
-            Ui.Get<TextBox>(form, "txtProxyUsername").Text = "user";
+            Ui.UseVideoSite(form, site);
             Ui.Get<TextBox>(form, "txtOutputFolder").Text = output + "\\";
             Ui.Get<TextBox>(form, "txtDownloadLimit").Text = limit;
             Ui.Get<CheckBox>(form, "chkSaveOriginal").Checked = true;
-            seen = Ui.Answer(f =>
-            {
-                foreach (TextBox t in f.Controls.OfType<TextBox>()) t.Text = link;
-                return DialogResult.OK;
-            });
-            foreach (string l in links)
-            {
-                link = l;
-                Ui.Ribbon(form, 9001);
-            }
-            seen.Clear();
-        }
-
-        private AxXtremeSuiteControls.AxListBox List()
-        {
-            return Ui.Get<AxXtremeSuiteControls.AxListBox>(form, "lstVideos");
-        }
-
-        private string Row(int i)
-        {
-            return List().get_List(i);
+            foreach (string link in links) Ui.AddLink(form, link);
+            seen = Ui.Answer(f => DialogResult.OK);
         }
 
         private void Select(int row)
         {
-            for (int i = 0; i < List().ListCount; i++) List().set_Selected(i, i == row);
-            Ui.Raise(List(), "ClickEvent", EventArgs.Empty);
+            AxXtremeSuiteControls.AxListBox list = Ui.VideoList(form);
+            for (int i = 0; i < list.ListCount; i++) list.set_Selected(i, i == row);
+            Ui.Raise(list, "ClickEvent", EventArgs.Empty);
         }
 
         private int[] Counts()
         {
-            return new[] { List().ListCount, Ui.Get<List<Tags>>(form, "mTags").Count }
+            return new[] { Ui.VideoList(form).ListCount, Ui.Get<List<Tags>>(form, "mTags").Count }
                 .Concat(new[] { "lstURLs", "lstTitle", "lstLongTitle", "lstImages" }.Select(l => Ui.Get<ListBox>(form, l).Items.Count)).ToArray();
         }
 

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Drawing;
-using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -14,11 +12,6 @@ namespace FreeYouTubeToMp3Downloader.Tests
 {
     public class SettingsTests
     {
-        private static T C<T>(object o, string name)
-        {
-            return Ui.Get<T>(o, name);
-        }
-
         private static void Reopen(ref Form1 form)
         {
             Ui.Close(form);
@@ -27,14 +20,14 @@ namespace FreeYouTubeToMp3Downloader.Tests
 
         private static void ShowTab(Form1 form, string tab)
         {
-            C<RibbonBar>(form, "MyRibbonBar").SelectedTab = C<RibbonTab>(form, tab);
+            Ui.Get<RibbonBar>(form, "MyRibbonBar").SelectedTab = Ui.Get<RibbonTab>(form, tab);
             Ui.Ribbon(form, 9604);
         }
 
         private static void ShowSettings(Form1 form, int pane)
         {
             ShowTab(form, "TabConvertVideo");
-            C<AxTabControl>(form, "axTabControl1").SelectedItem = pane;
+            Ui.Get<AxTabControl>(form, "axTabControl1").SelectedItem = pane;
         }
 
         [Fact]
@@ -43,21 +36,21 @@ namespace FreeYouTubeToMp3Downloader.Tests
             Form1 form = Ui.Open();
             try
             {
-                C<ComboBox>(form, "cboFormats").SelectedIndex = 3;
-                C<ComboBox>(form, "cboAudioQuality").SelectedIndex = 1;
-                C<ComboBox>(form, "cboProxy").SelectedIndex = 2;
-                C<TextBox>(form, "txtProxyPort").Text = "8080";
-                C<ComboBox>(form, "cboSeparatingChar").SelectedIndex = 3;
-                C<TextBox>(form, "txtPrefix").Text = "pre";
-                C<TextBox>(form, "txtDefaultComment").Text = "my comment";
+                Ui.Get<ComboBox>(form, "cboFormats").SelectedIndex = 3;
+                Ui.Get<ComboBox>(form, "cboAudioQuality").SelectedIndex = 1;
+                Ui.Get<ComboBox>(form, "cboProxy").SelectedIndex = 2;
+                Ui.Get<TextBox>(form, "txtProxyPort").Text = "8080";
+                Ui.Get<ComboBox>(form, "cboSeparatingChar").SelectedIndex = 3;
+                Ui.Get<TextBox>(form, "txtPrefix").Text = "pre";
+                Ui.Get<TextBox>(form, "txtDefaultComment").Text = "my comment";
                 Reopen(ref form);
-                Assert.Equal("OGG 192 kBit/s", C<ComboBox>(form, "cboAudioQuality").Text);
-                Assert.Equal(2, C<ComboBox>(form, "cboProxy").SelectedIndex);
-                Assert.True(C<TextBox>(form, "txtProxyPort").Enabled);
-                Assert.Equal("8080", C<TextBox>(form, "txtProxyPort").Text);
-                Assert.Equal(3, C<ComboBox>(form, "cboSeparatingChar").SelectedIndex);
-                Assert.Equal("pre", C<TextBox>(form, "txtPrefix").Text);
-                Assert.Equal("my comment", C<TextBox>(form, "txtDefaultComment").Text);
+                Assert.Equal("OGG 192 kBit/s", Ui.Get<ComboBox>(form, "cboAudioQuality").Text);
+                Assert.Equal(2, Ui.Get<ComboBox>(form, "cboProxy").SelectedIndex);
+                Assert.True(Ui.Get<TextBox>(form, "txtProxyPort").Enabled);
+                Assert.Equal("8080", Ui.Get<TextBox>(form, "txtProxyPort").Text);
+                Assert.Equal(3, Ui.Get<ComboBox>(form, "cboSeparatingChar").SelectedIndex);
+                Assert.Equal("pre", Ui.Get<TextBox>(form, "txtPrefix").Text);
+                Assert.Equal("my comment", Ui.Get<TextBox>(form, "txtDefaultComment").Text);
             }
             finally
             {
@@ -67,10 +60,10 @@ namespace FreeYouTubeToMp3Downloader.Tests
 
         private static string Captions(Form1 form)
         {
-            return string.Join("|", C<RibbonTab>(form, "TabConvertVideo").Caption, C<RibbonGroup>(form, "GroupAddURL").Caption,
-                C<AxTabControl>(form, "axTabControl1").Item(1).Caption, C<CheckBox>(form, "chkAutoLaunch").Text,
-                C<Button>(form, "btnShowLog").Text, C<AxPushButton>(form, "btnPaste").Caption,
-                C<ToolStripMenuItem>(form, "removeToolStripMenuItem").Text, C<Label>(form, "lblSampleOutput").Text);
+            return string.Join("|", Ui.Get<RibbonTab>(form, "TabConvertVideo").Caption, Ui.Get<RibbonGroup>(form, "GroupAddURL").Caption,
+                Ui.Get<AxTabControl>(form, "axTabControl1").Item(1).Caption, Ui.Get<CheckBox>(form, "chkAutoLaunch").Text,
+                Ui.Get<Button>(form, "btnShowLog").Text, Ui.Get<AxPushButton>(form, "btnPaste").Caption,
+                Ui.Get<ToolStripMenuItem>(form, "removeToolStripMenuItem").Text, Ui.Get<Label>(form, "lblSampleOutput").Text);
         }
 
         [Fact]
@@ -79,22 +72,22 @@ namespace FreeYouTubeToMp3Downloader.Tests
             Form1 form = Ui.Open();
             try
             {
-                ComboBox languages = C<ComboBox>(form, "cboLanguages");
+                ComboBox languages = Ui.Get<ComboBox>(form, "cboLanguages");
                 string english = Captions(form);
                 string[] seen = new string[6];
                 for (int i = 5; i >= 0; i--)
                 {
                     languages.SelectedIndex = i;
                     seen[i] = Captions(form);
-                    Assert.Equal(StringTable.Get("BUTTON_PAUSE"), C<AxPushButton>(form, "btnPause").Caption);
-                    Assert.NotEqual(StringTable.Get("BUTTON_RESUME"), C<AxPushButton>(form, "btnPause").Caption);
+                    Assert.Equal(StringTable.Get("BUTTON_PAUSE"), Ui.Get<AxPushButton>(form, "btnPause").Caption);
+                    Assert.NotEqual(StringTable.Get("BUTTON_RESUME"), Ui.Get<AxPushButton>(form, "btnPause").Caption);
                 }
                 Assert.Equal(english, seen[0]);
                 Assert.Equal(6, seen.Distinct().Count());
                 Assert.All(english.Split('|').Zip(seen[4].Split('|'), Tuple.Create), p => Assert.NotEqual(p.Item1, p.Item2));
                 languages.SelectedIndex = 5;
                 Reopen(ref form);
-                Assert.Equal(5, C<ComboBox>(form, "cboLanguages").SelectedIndex);
+                Assert.Equal(5, Ui.Get<ComboBox>(form, "cboLanguages").SelectedIndex);
                 Assert.Equal(seen[5], Captions(form));
             }
             finally
@@ -110,16 +103,16 @@ namespace FreeYouTubeToMp3Downloader.Tests
             try
             {
                 ShowSettings(form, 2);
-                Label sample = C<Label>(form, "lblSampleOutput");
+                Label sample = Ui.Get<Label>(form, "lblSampleOutput");
                 string start = StringTable.Get("OUTPUT_SAMPLEOUT") + "#";
                 Assert.Equal(start + "_Original_Video_Name#", sample.Text);
-                C<TextBox>(form, "txtPrefix").Text = "pre";
-                C<TextBox>(form, "txtPostfix").Text = "post";
-                C<ComboBox>(form, "cboSeparatingChar").SelectedIndex = 3;
+                Ui.Get<TextBox>(form, "txtPrefix").Text = "pre";
+                Ui.Get<TextBox>(form, "txtPostfix").Text = "post";
+                Ui.Get<ComboBox>(form, "cboSeparatingChar").SelectedIndex = 3;
                 Assert.Equal(start + "pre-Original_Video_Name-post#", sample.Text);
-                C<CheckBox>(form, "chkIncludeDownload").Checked = true;
-                C<CheckBox>(form, "chkIncludeUpload").Checked = true;
-                C<CheckBox>(form, "chkIncludeOrig").Checked = false;
+                Ui.Get<CheckBox>(form, "chkIncludeDownload").Checked = true;
+                Ui.Get<CheckBox>(form, "chkIncludeUpload").Checked = true;
+                Ui.Get<CheckBox>(form, "chkIncludeOrig").Checked = false;
                 Assert.Equal(start + "pre-" + DateTime.Today.ToShortDateString().Replace("/", "_") + "-1_1_2000-post#", sample.Text);
             }
             finally
@@ -135,12 +128,12 @@ namespace FreeYouTubeToMp3Downloader.Tests
             try
             {
                 string run = "Software\\Microsoft\\Windows\\CurrentVersion\\Run";
-                C<CheckBox>(form, "chkAutoLaunch").Checked = true;
+                Ui.Get<CheckBox>(form, "chkAutoLaunch").Checked = true;
                 Reopen(ref form);
-                Assert.True(C<CheckBox>(form, "chkAutoLaunch").Checked);
+                Assert.True(Ui.Get<CheckBox>(form, "chkAutoLaunch").Checked);
                 using (RegistryKey key = Registry.CurrentUser.OpenSubKey(run))
                     Assert.Equal(Application.ExecutablePath, key.GetValue(Ui.App));
-                C<CheckBox>(form, "chkAutoLaunch").Checked = false;
+                Ui.Get<CheckBox>(form, "chkAutoLaunch").Checked = false;
                 using (RegistryKey key = Registry.CurrentUser.OpenSubKey(run))
                     Assert.Null(key.GetValue(Ui.App));
             }
@@ -163,52 +156,38 @@ namespace FreeYouTubeToMp3Downloader.Tests
         public void TagsEditsTheSelectedRowOnOkOnlyAndRightClickOpensTheMenu()
         {
             string lib = Ui.Temp("settings-library");
-            for (int n = 1; n <= 2; n++)
-            {
-                string dir = Directory.CreateDirectory(Path.Combine(lib, "videos", "tagsvideo0" + n)).FullName;
-                File.WriteAllLines(Path.Combine(dir, "info.txt"), new[] { "Clip " + n, "May 1, 2012" });
-                using (Bitmap b = new Bitmap(120, 90)) b.Save(Path.Combine(dir, "thumb.jpg"), ImageFormat.Jpeg);
-            }
+            for (int n = 1; n <= 2; n++) Ui.WriteLibraryVideo(lib, "tagsvideo0" + n, "Clip " + n, "May 1, 2012");
             VideoSite.VideoSiteServer site = new VideoSite.VideoSiteServer(lib, 0);
             site.Start();
-            System.Net.WebRequest.DefaultWebProxy = new System.Net.WebProxy("127.0.0.1", site.Port);
             Form1 form = Ui.Open();
             try
             {
-                C<ComboBox>(form, "cboProxy").SelectedIndex = 2;
-                C<TextBox>(form, "txtProxyAddress").Text = "127.0.0.1";
-                C<TextBox>(form, "txtProxyPort").Text = site.Port.ToString();
-                C<TextBox>(form, "txtProxyUsername").Text = "u";
-                for (int n = 1; n <= 2; n++)
-                {
-                    Ui.Answer(f => { foreach (TextBox t in f.Controls.OfType<TextBox>()) t.Text = "http://www.youtube.com/watch?v=tagsvideo0" + n; return DialogResult.OK; });
-                    Ui.Ribbon(form, 9001);
-                    Ui.StopAnswering();
-                }
-                AxListBox list = C<AxListBox>(form, "lstVideos");
+                Ui.UseVideoSite(form, site);
+                for (int n = 1; n <= 2; n++) Ui.AddLink(form, "http://www.youtube.com/watch?v=tagsvideo0" + n);
+                AxListBox list = Ui.VideoList(form);
                 Assert.Equal(2, list.ListCount);
                 list.set_Selected(1, true);
 
                 string shown = null;
                 OpenTags(form, t =>
                 {
-                    shown = C<TextBox>(t, "txtTitle").Text;
-                    C<TextBox>(t, "txtTitle").Text = "New Title";
-                    C<TextBox>(t, "txtArtist").Text = "New Artist";
+                    shown = Ui.Get<TextBox>(t, "txtTitle").Text;
+                    Ui.Get<TextBox>(t, "txtTitle").Text = "New Title";
+                    Ui.Get<TextBox>(t, "txtArtist").Text = "New Artist";
                     return DialogResult.OK;
                 });
                 OpenTags(form, t =>
                 {
-                    C<TextBox>(t, "txtTitle").Text = "Cancelled";
+                    Ui.Get<TextBox>(t, "txtTitle").Text = "Cancelled";
                     return DialogResult.Cancel;
                 });
                 TagsEditor last = OpenTags(form, t => DialogResult.Cancel);
                 Assert.Equal("Clip 2", shown);
-                Assert.Equal("New Title", C<TextBox>(last, "txtTitle").Text);
-                Assert.Equal("New Artist", C<TextBox>(last, "txtArtist").Text);
-                Assert.Equal("Clip 1", C<List<Tags>>(form, "mTags")[0].Title);
+                Assert.Equal("New Title", Ui.Get<TextBox>(last, "txtTitle").Text);
+                Assert.Equal("New Artist", Ui.Get<TextBox>(last, "txtArtist").Text);
+                Assert.Equal("Clip 1", Ui.Get<List<Tags>>(form, "mTags")[0].Title);
 
-                ContextMenuStrip menu = C<ContextMenuStrip>(form, "contextMenuStrip1");
+                ContextMenuStrip menu = Ui.Get<ContextMenuStrip>(form, "contextMenuStrip1");
                 Ui.Raise(list, "MouseUpEvent", new _DListBoxEvents_MouseUpEvent(1, 0, 20, 20));
                 Assert.False(menu.Visible);
                 Ui.Raise(list, "MouseUpEvent", new _DListBoxEvents_MouseUpEvent(2, 0, 20, 20));
@@ -230,17 +209,17 @@ namespace FreeYouTubeToMp3Downloader.Tests
             Form1 form = Ui.Open();
             try
             {
-                C<ComboBox>(form, "cboAudioQuality").SelectedIndex = 2;
+                Ui.Get<ComboBox>(form, "cboAudioQuality").SelectedIndex = 2;
                 ShowSettings(form, 0);
                 string shown = null;
                 Ui.Answer(f =>
                 {
-                    shown = ((PresetEditor)f).cboPreset.Text + "|" + C<ComboBox>(f, "cboBitrate").Text;
-                    C<ComboBox>(f, "cboBitrate").Text = "160 kBit/s";
+                    shown = ((PresetEditor)f).cboPreset.Text + "|" + Ui.Get<ComboBox>(f, "cboBitrate").Text;
+                    Ui.Get<ComboBox>(f, "cboBitrate").Text = "160 kBit/s";
                     f.Controls.OfType<Button>().First(b => b.Text == "Save").PerformClick();
                     return DialogResult.Cancel;
                 });
-                C<Button>(form, "btnEdit").PerformClick();
+                Ui.Get<Button>(form, "btnEdit").PerformClick();
                 Assert.Equal("MP3 128 kBit/s|128 kBit/s", shown);
                 Assert.Contains("MP3|160 kBit/s|44100 Hz|Joint Stereo|MP3 128 kBit/s", File.ReadAllLines(ini));
                 Assert.Contains("MP3|192 kBit/s|44100 Hz|Joint Stereo|MP3 192 kBit/s", File.ReadAllLines(ini));
@@ -261,17 +240,17 @@ namespace FreeYouTubeToMp3Downloader.Tests
             Form1 form = Ui.Open();
             try
             {
-                C<CheckBox>(form, "chkEnableLogging").Checked = true;
+                Ui.Get<CheckBox>(form, "chkEnableLogging").Checked = true;
                 Reopen(ref form);
                 ShowSettings(form, 1);
-                C<Button>(form, "btnShowLog").PerformClick();
+                Ui.Get<Button>(form, "btnShowLog").PerformClick();
                 Assert.True(Ui.Pump(() => File.Exists(record), 10000));
                 Assert.Equal(log, File.ReadAllText(record).Trim());
                 Assert.Contains("Software started", File.ReadAllText(log));
-                C<Button>(form, "btnClearLog").PerformClick();
+                Ui.Get<Button>(form, "btnClearLog").PerformClick();
                 Assert.False(File.Exists(log));
                 var seen = Ui.Answer(f => DialogResult.OK);
-                C<Button>(form, "btnShowLog").PerformClick();
+                Ui.Get<Button>(form, "btnShowLog").PerformClick();
                 Assert.Equal(new[] { "No Log Report" }, seen);
             }
             finally
@@ -298,9 +277,9 @@ namespace FreeYouTubeToMp3Downloader.Tests
             Form1 form = Ui.Open();
             try
             {
-                Control list = C<GroupBox>(form, "grpBxDownload");
-                AxTabControl tabs = C<AxTabControl>(form, "axTabControl1");
-                Control[] panes = { C<Control>(form, "paneGeneral"), C<Control>(form, "paneAdvance"), C<Control>(form, "paneOutput"), C<Control>(form, "paneTags") };
+                Control list = Ui.Get<GroupBox>(form, "grpBxDownload");
+                AxTabControl tabs = Ui.Get<AxTabControl>(form, "axTabControl1");
+                Control[] panes = { Ui.Get<Control>(form, "paneGeneral"), Ui.Get<Control>(form, "paneAdvance"), Ui.Get<Control>(form, "paneOutput"), Ui.Get<Control>(form, "paneTags") };
                 ShowTab(form, "TabConvertVideo");
                 Assert.True(tabs.Visible && !list.Visible);
                 Assert.Equal(new[] { true, false, false, false }, panes.Select(p => p.Visible));

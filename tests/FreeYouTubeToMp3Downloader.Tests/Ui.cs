@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -119,6 +121,63 @@ namespace FreeYouTubeToMp3Downloader.Tests
             if (Directory.Exists(dir)) Directory.Delete(dir, true);
             Directory.CreateDirectory(dir);
             return dir;
+        }
+
+        /// <summary>
+        /// Ribbon Add URL with the link typed into the input box; every other dialog gets the answer given.
+        /// The captions of those other dialogs are returned.
+        /// </summary>
+        public static List<string> AddLink(Form1 form, string url, DialogResult otherDialogs = DialogResult.OK)
+        {
+            List<string> seen = Answer(f =>
+            {
+                TextBox box = f.Controls.OfType<TextBox>().FirstOrDefault();
+                if (box == null) return otherDialogs;
+                box.Text = url;
+                return DialogResult.OK;
+            });
+            Ribbon(form, 9001);
+            StopAnswering();
+            return seen.Where(c => c != "Add YouTube URL").ToList();
+        }
+
+        /// <summary>Points the form (Manual proxy) and the default proxy (thumbnails, media) at the test's video site.</summary>
+        public static void UseVideoSite(Form1 form, VideoSite.VideoSiteServer site)
+        {
+            System.Net.WebRequest.DefaultWebProxy = new System.Net.WebProxy("127.0.0.1", site.Port);
+            Get<ComboBox>(form, "cboProxy").SelectedIndex = 2;
+            Get<TextBox>(form, "txtProxyAddress").Text = "127.0.0.1";
+            Get<TextBox>(form, "txtProxyPort").Text = site.Port.ToString();
+            Get<TextBox>(form, "txtProxyUsername").Text = "someone";
+        }
+
+        /// <summary>Writes a video folder of a video site library: info.txt (title, upload date) and a blank thumbnail.</summary>
+        public static void WriteLibraryVideo(string library, string id, string title, string date)
+        {
+            string dir = Path.Combine(library, "videos", id);
+            Directory.CreateDirectory(dir);
+            File.WriteAllLines(Path.Combine(dir, "info.txt"), new[] { title, date });
+            using (Bitmap thumb = new Bitmap(120, 90))
+            {
+                thumb.Save(Path.Combine(dir, "thumb.jpg"), ImageFormat.Jpeg);
+            }
+        }
+
+        public static AxXtremeSuiteControls.AxListBox VideoList(Form1 form)
+        {
+            return Get<AxXtremeSuiteControls.AxListBox>(form, "lstVideos");
+        }
+
+        /// <summary>The text of a row of the video list, as the user sees it.</summary>
+        public static string Row(Form1 form, int i)
+        {
+            return VideoList(form).get_List(i);
+        }
+
+        public static string[] Rows(Form1 form)
+        {
+            AxXtremeSuiteControls.AxListBox list = VideoList(form);
+            return Enumerable.Range(0, list.ListCount).Select(i => list.get_List(i)).ToArray();
         }
     }
 }
