@@ -150,7 +150,12 @@ namespace AxXtremeSuiteControls
         public void RemoveItem(int index)
         {
             Row row = (Row)list.Items[index];
+            // Mono's ListBox leaves the selection at the old places; each row keeps its own here.
+            List<int> selected = new List<int>();
+            foreach (int i in list.SelectedIndices) if (i != index) selected.Add(i > index ? i - 1 : i);
             list.Items.RemoveAt(index);
+            list.ClearSelected();
+            foreach (int i in selected) list.SetSelected(i, true);
             if (row.Thumbnail != null) row.Thumbnail.Dispose();
         }
 

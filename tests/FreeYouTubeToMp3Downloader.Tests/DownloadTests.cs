@@ -76,22 +76,25 @@ namespace FreeYouTubeToMp3Downloader.Tests
         [Fact]
         public void RemoveStopsTheRowsDownloadAndKeepsTheListsAligned()
         {
-            Open("3", Watch + "bbbbbbbbbb1", Watch + "bbbbbbbbbb2", Watch + "aaaaaaaaaa1");
+            Open("3", Watch + "bbbbbbbbbb1", Watch + "bbbbbbbbbb2", Watch + "aaaaaaaaaa1", Watch + "aaaaaaaaaa2");
             Ui.Get<System.Windows.Forms.Timer>(form, "timer2").Interval = 50;
             Select(0);
             Ui.Click(form, "btnDownload");
             Select(1);
             Ui.Click(form, "btnDownload");
             Assert.True(Ui.Pump(() => Regex.IsMatch(Ui.Row(form, 0), @">\d+%</Bold>") && Regex.IsMatch(Ui.Row(form, 1), @">\d+%</Bold>")));
-            Select(0);
+            Select(0, 1);
             Ui.Click(form, "btnRemove");
-            Select(0);
+            Select(1);
             Ui.Get<ToolStripMenuItem>(form, "removeToolStripMenuItem").PerformClick();
             Ui.Pump(() => false, 1000);
             Assert.Empty(Directory.GetFiles(output));
             Assert.Empty(Downloaders());
+            Assert.Contains("Bars and Tone One", Ui.Row(form, 0));
             Assert.Contains("Ready for download", Ui.Row(form, 0));
             Assert.Equal(Watch + "aaaaaaaaaa1", Ui.Get<ListBox>(form, "lstURLs").Items[0]);
+            Assert.Equal("Bars and Tone One", Ui.Get<ListBox>(form, "lstLongTitle").Items[0]);
+            Assert.Equal("Bars and Tone One", Ui.Get<List<Tags>>(form, "mTags")[0].Title);
             Assert.Equal(new[] { 1, 1, 1, 1, 1, 1 }, Counts());
         }
 
@@ -284,10 +287,10 @@ namespace FreeYouTubeToMp3Downloader.Tests
             seen = Ui.Answer(f => DialogResult.OK);
         }
 
-        private void Select(int row)
+        private void Select(params int[] rows)
         {
             AxXtremeSuiteControls.AxListBox list = Ui.VideoList(form);
-            for (int i = 0; i < list.ListCount; i++) list.set_Selected(i, i == row);
+            for (int i = 0; i < list.ListCount; i++) list.set_Selected(i, rows.Contains(i));
             Ui.Raise(list, "ClickEvent", EventArgs.Empty);
         }
 
