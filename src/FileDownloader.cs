@@ -202,12 +202,8 @@ namespace FreeYouTubeToMp3Downloader
                 if (run != myRun) return;
                 resume = false;
             }
-            lock (sync)
-            {
-                if (run != myRun) return;
-                busy = false;
-            }
-            Raise(Completed, myRun);
+            // Busy until Completed is handled, so that a Stop before that still drops it.
+            Raise(Completed, myRun, true);
         }
 
         private void Download(int myRun, bool resume)
@@ -254,11 +250,16 @@ namespace FreeYouTubeToMp3Downloader
             }
         }
 
-        private void Raise(EventHandler handler, int myRun)
+        private void Raise(EventHandler handler, int myRun, bool finish = false)
         {
             context.Post(delegate
             {
-                if (handler != null && run == myRun && !ProgramClosing) handler(this, EventArgs.Empty);
+                lock (sync)
+                {
+                    if (run != myRun) return;
+                    if (finish) busy = false;
+                }
+                if (handler != null && !ProgramClosing) handler(this, EventArgs.Empty);
             }, null);
         }
     }

@@ -77,6 +77,7 @@ namespace FreeYouTubeToMp3Downloader.Tests
         public void RemoveStopsTheRowsDownloadAndKeepsTheListsAligned()
         {
             Open("3", Watch + "bbbbbbbbbb1", Watch + "bbbbbbbbbb2", Watch + "aaaaaaaaaa1", Watch + "aaaaaaaaaa2");
+            WebRequest.DefaultWebProxy = new WebProxy("127.0.0.1", Relay());
             Ui.Get<System.Windows.Forms.Timer>(form, "timer2").Interval = 50;
             Select(0);
             Ui.Click(form, "btnDownload");
@@ -197,6 +198,17 @@ namespace FreeYouTubeToMp3Downloader.Tests
                 Assert.Equal(!finishedToo, File.Exists(Path.Combine(output, "a.bin")));
                 Assert.False(File.Exists(Path.Combine(output, "2000")));
             }
+            // Stopped after its last file but before Completed is handled (Remove then): no Completed either.
+            bool late = false;
+            FileDownloader done = new FileDownloader { OutputFile = Path.Combine(output, "b.bin") };
+            done.Files.Add(new FileDownloader.FileInfo("http://media/now/100"));
+            done.Completed += delegate { late = true; };
+            Start(done);
+            for (int i = 0; i < 50 && !(File.Exists(done.OutputFile) && new FileInfo(done.OutputFile).Length == 100); i++) Thread.Sleep(100);
+            Thread.Sleep(300);
+            done.Stop(true);
+            Ui.Pump(() => late, 500);
+            Assert.False(late || done.IsBusy || File.Exists(done.OutputFile));
         }
 
         // The stand-in's library (made again if another test's Form1_Load killed its ffmpeg), a third clip,
@@ -256,6 +268,41 @@ namespace FreeYouTubeToMp3Downloader.Tests
                     if (half < n && release.WaitOne())
                         s.Write(Body(n), half, n - half);
                 }
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        // A proxy in front of the video site whose answers stop after their first megabyte until `release` is set.
+        private int Relay()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            new Thread(() =>
+            {
+                while (true)
+                {
+                    TcpClient client = listener.AcceptTcpClient(), server = new TcpClient("127.0.0.1", site.Port);
+                    new Thread(() => Copy(client.GetStream(), server.GetStream(), int.MaxValue)) { IsBackground = true }.Start();
+                    new Thread(() => Copy(server.GetStream(), client.GetStream(), 1000000)) { IsBackground = true }.Start();
+                }
+            }) { IsBackground = true }.Start();
+            return ((IPEndPoint)listener.LocalEndpoint).Port;
+        }
+
+        private void Copy(Stream from, Stream to, int stallAt)
+        {
+            try
+            {
+                byte[] buffer = new byte[65536];
+                int count, total = 0;
+                while ((count = from.Read(buffer, 0, buffer.Length)) > 0)
+                {
+                    to.Write(buffer, 0, count);
+                    if ((total += count) >= stallAt) release.WaitOne();
+                }
+                to.Close();
             }
             catch (Exception)
             {
