@@ -77,7 +77,7 @@ namespace FreeYouTubeToMp3Downloader.Tests
         public void RemoveStopsTheRowsDownloadAndKeepsTheListsAligned()
         {
             Open("3", Watch + "bbbbbbbbbb1", Watch + "bbbbbbbbbb2", Watch + "aaaaaaaaaa1", Watch + "aaaaaaaaaa2");
-            WebRequest.DefaultWebProxy = new WebProxy("127.0.0.1", Relay());
+            Proxy(Relay);
             Ui.Get<System.Windows.Forms.Timer>(form, "timer2").Interval = 50;
             Select(0);
             Ui.Click(form, "btnDownload");
@@ -145,7 +145,7 @@ namespace FreeYouTubeToMp3Downloader.Tests
         [Fact]
         public void FileDownloaderPausesAndResumesFromThePartialLengthByRange()
         {
-            Serve();
+            Proxy(Reply);
             List<string> events = new List<string>();
             FileDownloader d = new FileDownloader { OutputFile = Path.Combine(output, "a.bin") };
             d.Files.Add(new FileDownloader.FileInfo("http://media/2001"));
@@ -166,7 +166,7 @@ namespace FreeYouTubeToMp3Downloader.Tests
         [Fact]
         public void FileDownloadersRunMoreThanTwoAtOnceThroughOneProxy()
         {
-            Serve();
+            Proxy(Reply);
             FileDownloader[] all = Enumerable.Range(0, 3).Select(i => new FileDownloader { OutputFile = Path.Combine(output, i + ".bin") }).ToArray();
             foreach (FileDownloader d in all)
             {
@@ -182,7 +182,7 @@ namespace FreeYouTubeToMp3Downloader.Tests
         [Fact]
         public void FileDownloaderStopDeletesThePartialFileAndTheFinishedOnesWhenAsked()
         {
-            Serve();
+            Proxy(Reply);
             foreach (bool finishedToo in new[] { false, true })
             {
                 bool completed = false;
@@ -230,9 +230,8 @@ namespace FreeYouTubeToMp3Downloader.Tests
             return dir;
         }
 
-        // A proxy for FileDownloader alone: ".../N" is N bytes; a request without Range (unless its
-        // path has "now") gets the first half at once and the rest when `release` is set.
-        private void Serve()
+        // Points FileDownloader (the default proxy) at a proxy on this machine that answers each connection with `answer`.
+        private static void Proxy(Action<TcpClient> answer)
         {
             TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
@@ -241,12 +240,14 @@ namespace FreeYouTubeToMp3Downloader.Tests
                 while (true)
                 {
                     TcpClient client = listener.AcceptTcpClient();
-                    new Thread(() => Reply(client)) { IsBackground = true }.Start();
+                    new Thread(() => answer(client)) { IsBackground = true }.Start();
                 }
             }) { IsBackground = true }.Start();
             WebRequest.DefaultWebProxy = new WebProxy("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
         }
 
+        // A proxy for FileDownloader alone: ".../N" is N bytes; a request without Range (unless its
+        // path has "now") gets the first half at once and the rest when `release` is set.
         private void Reply(TcpClient client)
         {
             try
@@ -274,21 +275,12 @@ namespace FreeYouTubeToMp3Downloader.Tests
             }
         }
 
-        // A proxy in front of the video site whose answers stop after their first megabyte until `release` is set.
-        private int Relay()
+        // Passes a connection on to the video site; the answer stops after its first megabyte until `release` is set.
+        private void Relay(TcpClient client)
         {
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            new Thread(() =>
-            {
-                while (true)
-                {
-                    TcpClient client = listener.AcceptTcpClient(), server = new TcpClient("127.0.0.1", site.Port);
-                    new Thread(() => Copy(client.GetStream(), server.GetStream(), int.MaxValue)) { IsBackground = true }.Start();
-                    new Thread(() => Copy(server.GetStream(), client.GetStream(), 1000000)) { IsBackground = true }.Start();
-                }
-            }) { IsBackground = true }.Start();
-            return ((IPEndPoint)listener.LocalEndpoint).Port;
+            TcpClient server = new TcpClient("127.0.0.1", site.Port);
+            new Thread(() => Copy(client.GetStream(), server.GetStream(), int.MaxValue)) { IsBackground = true }.Start();
+            Copy(server.GetStream(), client.GetStream(), 1000000);
         }
 
         private void Copy(Stream from, Stream to, int stallAt)
