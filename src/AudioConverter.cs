@@ -86,13 +86,13 @@ namespace FreeYouTubeToMp3Downloader
                 AudioIdTag = AudioIdTag.Replace("|", " ");
                 AudioIdTag = AudioIdTag.Replace("\"", " ");
                 AudioIdTag = AudioIdTag.Replace("...", "");
-                if (!(AudioIdTag.Substring(AudioIdTag.Length - 1) != "."))
+                if (AudioIdTag.EndsWith("."))
                     AudioIdTag = AudioIdTag.Substring(0, AudioIdTag.Length - 1);
 
                 foreach (string stemp in pPresets)
                 {
                     string[] presets = stemp.Split('|');
-                    if (presets.Length > 3)
+                    if (presets.Length > 4)
                     {
                         if (presets[4].ToLower() == pAudioFormat.ToLower())
                         {
@@ -167,7 +167,7 @@ namespace FreeYouTubeToMp3Downloader
 
 
                     string fileName = Audiofileonly + AudioIdTag;
-                    if (!(fileName.Substring(fileName.Length - 1) != "."))
+                    if (fileName.EndsWith("."))
                         fileName = fileName.Substring(0, fileName.Length - 1);
                     string AudioOutput = fileName + "." + Extension;
 
@@ -277,6 +277,7 @@ namespace FreeYouTubeToMp3Downloader
                             if (pAudioFormat.IndexOf("Lame Insane") >= 0) LameQuality = "--preset insane -m j" + Bitratetype + " ";
                             else if (pAudioFormat.IndexOf("Lame Extreme") >= 0) LameQuality = "--preset extreme -m j" + Bitratetype + " ";
                             else if (pAudioFormat.IndexOf("Lame Standard") >= 0) LameQuality = "--preset standard -m j" + Bitratetype + " ";
+                            //The artwork only when its file is there (a thumbnail may not have been fetched): lame refuses a missing one and adds no tags
                             ps.StartInfo.Arguments = LameQuality + "--tt " + Helper.Chr(34) + EscapeArgument(pTag.Title.ToString().Replace("Original_Video_Name", pVideoTitle).Trim()) + Helper.Chr(34) +
                                 " --ta " + Helper.Chr(34) + EscapeArgument(pTag.Artist) + Helper.Chr(34) +
                                 " --tl " + Helper.Chr(34) + EscapeArgument(pTag.Album) + Helper.Chr(34) +
@@ -284,7 +285,7 @@ namespace FreeYouTubeToMp3Downloader
                                 " --tc " + Helper.Chr(34) + EscapeArgument(pTag.Comment) + Helper.Chr(34) +
                                 " --tn " + Helper.Chr(34) + EscapeArgument(pTag.TrackNo) + Helper.Chr(34) +
                                 " --tg " + Helper.Chr(34) + EscapeArgument(pTag.Genre) + Helper.Chr(34) +
-                                " --ti " + Helper.Chr(34) + EscapeArgument(pTag.ArtWorkFile) + Helper.Chr(34) +
+                                Helper.iif(File.Exists(pTag.ArtWorkFile), " --ti " + Helper.Chr(34) + EscapeArgument(pTag.ArtWorkFile) + Helper.Chr(34), "") +
                                 " --add-id3v2 " + Helper.Chr(34) + EscapeArgument(AudioOutput) + Helper.Chr(34) + " " + Helper.Chr(34) + EscapeArgument(Application.StartupPath + Helper.Chr(92) + Audiofilewithextensions) + Helper.Chr(34);
                             ps.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
                             ps.EnableRaisingEvents = true;

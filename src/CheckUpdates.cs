@@ -41,6 +41,7 @@ namespace FreeYouTubeToMp3Downloader
                         formUpdate.S3RemoteFileSize = CheckUpdates.S3_REMOTEFILESIZE;
                         
                         formUpdate.ShowDialog();
+                        formUpdate.Dispose();
                         bContinue = true;
                     }
                 }

@@ -150,22 +150,21 @@ namespace FreeYouTubeToMp3Downloader
                     // cleared together, or the wrong title, URL or image is used for a row.
                     for (int i = 0; i < lstVideos.ListCount; i++)
                     {
-                        // Only rows whose markup still contains "Ready for download" are picked
+                        // Only rows whose status still reads "Ready for download" are picked
                         // up, so rows already started, queued or finished are skipped when
                         // Download is pressed again.
-                        if (lstVideos.get_List(i).IndexOf("Ready for download") >= 0)
+                        if (lstVideos.get_List(i).IndexOf("Grid.Row='1' Text='Ready for download") >= 0)
                         {
                             bool IsOK = false;
-                            // Convert.ToInt16 throws on text that is empty, not a number, or
-                            // outside -32768..32767, so txtDownloadLimit must hold a valid number
-                            // before Download is pressed. A limit of 0 turns the check off and
+                            // Text in txtDownloadLimit that is empty, not a number, or outside
+                            // -32768..32767 counts as 2. A limit of 0 turns the check off and
                             // every ready row starts at once.
-                            if (Convert.ToInt16(txtDownloadLimit.Text) != 0)
+                            if (GetDownloadLimit() != 0)
                             {
                                 // With a limit of 3, a row is marked Queued instead of started
                                 // once GetTotalDownloadProgress returns 3 or more; queued rows no
                                 // longer match "Ready for download" on later passes.
-                                if (Convert.ToInt16(txtDownloadLimit.Text) <= GetTotalDownloadProgress())
+                                if (GetDownloadLimit() <= GetTotalDownloadProgress())
                                 {
                                     IsOK = true;
                                 }
@@ -341,7 +340,7 @@ namespace FreeYouTubeToMp3Downloader
             pControl.Height = 65;
             pControl.SetIconSize(64, 64);
 
-            GroupOpenFolder = TabDownloadYouTube.Groups.AddGroup(StringTable.Get("DOWNLOAD_MP3"), 9010);
+            GroupOpenFolder = TabDownloadYouTube.Groups.AddGroup(StringTable.Get("DOWNLOAD_OPENFOLDER"), 9010);
             pControl = GroupOpenFolder.Add(XTPControlType.xtpControlButton, 9010, "", false, false);
             pControl.Width = 120;
             pControl.Height = 65;

@@ -178,16 +178,17 @@ namespace FreeYouTubeToMp3Downloader
 
                 if (lstVideos.get_Selected(i))
                 {
-                    // The order of these checks matters. Fixed status words are tested before the
-                    // bare "%" test, which stands for a download in progress.
-                    if (lstVideos.get_List(i).IndexOf("Ready for download") >= 0)
+                    // The order of these checks matters. Fixed status words are tested (in the
+                    // status line, not the title) before the bare "%" test, which stands for a
+                    // download in progress.
+                    if (lstVideos.get_List(i).IndexOf("Grid.Row='1' Text='Ready for download") >= 0)
                     {
                         btnDownload.Enabled = true;
                         btnPause.Enabled = false;
                         downloadToolStripMenuItem.Enabled = true;
                         pauseToolStripMenuItem.Enabled = false;
                     }
-                    else if (lstVideos.get_List(i).IndexOf("Download Completed") >= 0)
+                    else if (lstVideos.get_List(i).IndexOf("Grid.Row='1' Text='Download Completed") >= 0)
                     {
                         btnDownload.Enabled = false;
                         btnPause.Enabled = false;
@@ -196,7 +197,7 @@ namespace FreeYouTubeToMp3Downloader
                         pauseToolStripMenuItem.Enabled = false;
                         pauseToolStripMenuItem.Text = StringTable.Get("MENU_PAUSE");
                     }
-                    else if (lstVideos.get_List(i).IndexOf("Paused") >= 0)
+                    else if (lstVideos.get_List(i).IndexOf("Grid.Row='1' Text='Paused") >= 0)
                     {
                         btnDownload.Enabled = false;
                         btnPause.Enabled = true;
@@ -205,14 +206,14 @@ namespace FreeYouTubeToMp3Downloader
                         pauseToolStripMenuItem.Enabled = true;
                         pauseToolStripMenuItem.Text = StringTable.Get("MENU_RESUME");
                     }
-                    else if (lstVideos.get_List(i).IndexOf("Queued") >= 0)
+                    else if (lstVideos.get_List(i).IndexOf("Grid.Row='1' Text='Queued") >= 0)
                     {
                         btnDownload.Enabled = false;
                         btnPause.Enabled = false;
                         downloadToolStripMenuItem.Enabled = false;
                         pauseToolStripMenuItem.Enabled = false;
                     }
-                    else if (lstVideos.get_List(i).IndexOf("Download Started") >= 0)
+                    else if (lstVideos.get_List(i).IndexOf("Grid.Row='1' Text='Download Started") >= 0)
                     {
                         btnDownload.Enabled = false;
                         btnPause.Enabled = false;
@@ -340,13 +341,12 @@ namespace FreeYouTubeToMp3Downloader
                 if (lstVideos.get_Selected(i))
                 {
                     bool bLimit = false;
-                    // A limit of 0 means no cap. The text must parse as a 16-bit integer, or
-                    // Convert throws.
-                    if (Convert.ToInt16(txtDownloadLimit.Text) != 0)
+                    // A limit of 0 means no cap. Text that is not a 16-bit integer counts as 2.
+                    if (GetDownloadLimit() != 0)
                     {
                         // When the number of active downloads has reached the limit, the row is
                         // marked Queued and no worker is started.
-                        if (Convert.ToInt16(txtDownloadLimit.Text) <= GetTotalDownloadProgress())
+                        if (GetDownloadLimit() <= GetTotalDownloadProgress())
                         {
                             bLimit = true;
                         }
@@ -508,6 +508,18 @@ namespace FreeYouTubeToMp3Downloader
                 // used directly.
                 this.UseWaitCursor = false;
 
+                // Rows above may have been removed while the worker ran, so its row is found again
+                // by the same match that pause and remove use; a removed row is dropped.
+                worker.VideoIndex = -1;
+                for (int i = 0; i < lstURLs.Items.Count; i++)
+                    if (lstURLs.Items[i].ToString() == worker.VideoURL && lstImages.Items[i].ToString() == worker.VideoImage && lstLongTitle.Items[i].ToString() == worker.VideoTitle)
+                        worker.VideoIndex = i;
+                if (worker.VideoIndex < 0)
+                {
+                    worker.Dispose();
+                    return;
+                }
+
                 // Rethrow the worker's error so the catch below shows it and logs it.
                 if (e.Error != null) throw e.Error;
 
@@ -550,6 +562,7 @@ namespace FreeYouTubeToMp3Downloader
                         text = text.Replace("<", " ");
                         text = text.Replace(">", " ");
                         text = text.Replace("|", " ");
+                        text = text.Replace("\"", " ");
                         // Each playlist file is named after its video's title plus that video's
                         // extension.
                         downloader.Files.Add(new FileDownloader.FileInfo(info.DownloadUrl.Trim(), text + "." + info.Extension));
@@ -602,6 +615,7 @@ namespace FreeYouTubeToMp3Downloader
                         text = text.Replace("<", " ");
                         text = text.Replace(">", " ");
                         text = text.Replace("|", " ");
+                        text = text.Replace("\"", " ");
                         // The folder text is joined with no separator added, so it must already
                         // end with a path separator.
                         outputFile = txtOutputFolder.Text + text + " [" + result[index].QualityName + "]." + result[index].Extension;
@@ -636,12 +650,20 @@ namespace FreeYouTubeToMp3Downloader
                     }
                 }
                 
-                // Dispose is reached only on success; the error path goes straight to the catch.
+                // The error path goes straight to the catch, which disposes the worker too.
                 worker.Dispose();
                 return;
             }
             catch (Exception exception)
             {
+                // The row is made ready again, so the download can be tried once more.
+                MyBackgroundWorker worker = (MyBackgroundWorker)sender;
+                lstVideos.set_List(worker.VideoIndex, "<Border BorderThickness='2' BorderBrush='Orange' Margin='0, 2, 0, 2' Padding='3'><StackPanel Orientation='Horizontal'> <Image Source='"
+                    + lstImages.Items[worker.VideoIndex].ToString()
+                    + "'/> <Grid><Grid.ColumnDefinitions><ColumnDefinition Width='Auto'/><ColumnDefinition Width='*'/></Grid.ColumnDefinitions> <Grid.RowDefinitions><RowDefinition/><RowDefinition/></Grid.RowDefinitions> <TextBlock TextAlignment='Left' FontWeight='Bold' Foreground='Navy' Text='    Video Title:'/> <TextBlock TextAlignment='Left' Grid.Row='1' FontWeight='Bold' Foreground='Navy' Text='    Status:'/> <TextBlock Margin='6, 0, 0, 0' Grid.Column='1' Text='"
+                    + lstTitle.Items[worker.VideoIndex].ToString()
+                    + "'/> <TextBlock Margin='6, 0, 0, 0' Grid.Column='1' Grid.Row='1' Text='Ready for download'/> </Grid></StackPanel></Border>");
+                worker.Dispose();
                 MessageBox.Show(exception.Message);
                 if (chkEnableLogging.Checked) Helper.WriteToLog(DateTime.Now.ToString() + " - Error Downloading [" + exception.Message + "]", Application.StartupPath.Replace("\\", "\\\\") + Helper.Chr(92) + "FreeYouTubeToMp3Downloader.log");
             }

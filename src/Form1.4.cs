@@ -24,7 +24,7 @@ namespace FreeYouTubeToMp3Downloader
             FileDownloader downloader = (FileDownloader)sender;
 
             // The image path and title are placed inside single-quoted markup attributes as they
-            // are, so a single quote in either one ends the attribute early.
+            // are; lstImages and lstTitle hold them markup-encoded, so a quote cannot end one early.
             lstVideos.set_List(downloader.VideoIndex, "<Border BorderThickness='2' BorderBrush='Orange' Margin='0, 2, 0, 2' Padding='3'><StackPanel Orientation='Horizontal'> <Image Source='" + lstImages.Items[downloader.VideoIndex].ToString() + "'/> <Grid><Grid.ColumnDefinitions><ColumnDefinition Width='Auto'/><ColumnDefinition Width='*'/></Grid.ColumnDefinitions> <Grid.RowDefinitions><RowDefinition/><RowDefinition/></Grid.RowDefinitions> <TextBlock TextAlignment='Left' FontWeight='Bold' Foreground='Navy' Text='    Video Title:'/> <TextBlock TextAlignment='Left' Grid.Row='1' FontWeight='Bold' Foreground='Navy' Text='    Status:'/> <TextBlock Margin='6, 0, 0, 0' Grid.Column='1' Text='" + lstTitle.Items[downloader.VideoIndex].ToString() + "'/> <TextBlock Margin='6, 0, 0, 0' Grid.Column='1' Grid.Row='1' Text='Paused'/> </Grid></StackPanel></Border>");
 
             //Write to log
@@ -254,14 +254,14 @@ namespace FreeYouTubeToMp3Downloader
                 {
                     bool isQueued = false;
 
-                    // Convert.ToInt16 throws if the text is not a number or is outside
-                    // -32768..32767. A limit of 0 means no limit, so the item is never queued.
-                    if (Convert.ToInt16(txtDownloadLimit.Text) != 0)
+                    // Text that is not a number in -32768..32767 counts as 2. A limit of 0 means
+                    // no limit, so the item is never queued.
+                    if (GetDownloadLimit() != 0)
                     {
                         // The item is queued once the value from GetTotalDownloadProgress reaches
                         // the limit. For example, with a limit of 2 and a value of 2, the row
                         // shows "Queued" and no worker starts.
-                        if (Convert.ToInt16(txtDownloadLimit.Text) <= GetTotalDownloadProgress())
+                        if (GetDownloadLimit() <= GetTotalDownloadProgress())
                         {
                             isQueued = true;
                         }
@@ -323,15 +323,20 @@ namespace FreeYouTubeToMp3Downloader
             // LoadYouTubeURL cannot cause overlapping ticks. It restarts afterwards.
             timer1.Stop();
 
-            //Get the text from the clipboard
-            string strClip = Clipboard.GetText();
+            try
+            {
+                //Get the text from the clipboard
+                string strClip = Clipboard.GetText();
 
-            //Check if URL is valid and retrieve video information and changed download button
-            LoadYouTubeURL(strClip);
-
-            // The timer restarts only if LoadYouTubeURL returns normally. An exception there
-            // leaves clipboard monitoring stopped.
-            timer1.Start();
+                //Check if URL is valid and retrieve video information and changed download button
+                LoadYouTubeURL(strClip);
+            }
+            finally
+            {
+                // The timer restarts even when reading the clipboard or loading the link throws,
+                // so clipboard monitoring goes on.
+                timer1.Start();
+            }
         }
         //***********************************************************
         // Event to clear the activity log

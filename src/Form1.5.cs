@@ -65,6 +65,8 @@ namespace FreeYouTubeToMp3Downloader
 
                             if ((progressCount + "%") == "NaN%") progressCount = 0;
 
+                            if ((progressCount + "%") == "Infinity%") progressCount = 0;
+
                             Double progressPercentage = ((lstTitle.Items[downloader.VideoIndex].ToString().Length - 10) * 10) * (progressCount / 100);
                             lstVideos.set_List(downloader.VideoIndex, "<Border BorderThickness='2' BorderBrush='Orange' Margin='0, 2, 0, 2' Padding='3'><StackPanel Orientation='Horizontal'> <Image Source='" + lstImages.Items[downloader.VideoIndex].ToString() + "'/> <Grid><Grid.ColumnDefinitions><ColumnDefinition Width='Auto'/><ColumnDefinition Width='*'/></Grid.ColumnDefinitions> <Grid.RowDefinitions><RowDefinition/><RowDefinition/></Grid.RowDefinitions> <TextBlock TextAlignment='Left' FontWeight='Bold' Foreground='Navy' Text='    Video Title:'/> <TextBlock TextAlignment='Left' Grid.Row='1' FontWeight='Bold' Foreground='Navy' Text='    Status:'/> <TextBlock Margin='6, 0, 0, 0' Grid.Column='1' Text='" + lstTitle.Items[downloader.VideoIndex].ToString() + "'/> <Border Width='" + ((lstTitle.Items[downloader.VideoIndex].ToString().Length - 10) * 10) + "' Grid.Column='1' Grid.Row='1' Background='Blue' BorderThickness='1px'  Height='20px' BorderBrush='#5E7293'><Border.Background><LinearGradientBrush StartPoint='0, 0' EndPoint='0,1'><GradientStop Color='#C0CBDF' Offset='0'/><GradientStop Color='#DCE9FA' Offset='1'/></LinearGradientBrush></Border.Background></Border><Border Grid.Column='1' Grid.Row='1' Width='" + progressPercentage + "px' Height='20px' HorizontalAlignment='Left' BorderThickness='1px' BorderBrush='#5E7293'><Border.Background><LinearGradientBrush StartPoint='0, 0' EndPoint='1,0'><GradientStop Color='#658C4B' Offset='0'/><GradientStop Color='#A4DB64' Offset='1'/></LinearGradientBrush></Border.Background></Border><Border Grid.Column='1' Grid.Row='1'><TextBlock VerticalAlignment='Center' HorizontalAlignment='Center' Foreground='White'><Bold>" + progressCount + "%</Bold></TextBlock></Border> </Grid></StackPanel></Border>");
                         }
@@ -91,15 +93,14 @@ namespace FreeYouTubeToMp3Downloader
 
             if (this.chkTurnOff.Checked)
             {
-                Boolean blnAll = true;
-                // If the list is empty, the loop never runs and blnAll stays true, so a checked
-                // box triggers shutdown.
+                // An empty list has nothing completed, so it never triggers shutdown.
+                Boolean blnAll = lstVideos.ListCount > 0;
                 for (int i = 0; i < lstVideos.ListCount; i++)
                 {
-                    // Finished and failed items are recognised only by these phrases inside each
-                    // item's markup. Any markup that marks an item done or failed must contain
+                    // Finished and failed items are recognised only by these phrases in each
+                    // item's status line. Any markup that marks an item done or failed must contain
                     // this exact text.
-                    if ((lstVideos.get_List(i).IndexOf("Download Completed") >= 0) || (lstVideos.get_List(i).IndexOf("Fail to download") >= 0))
+                    if ((lstVideos.get_List(i).IndexOf("Grid.Row='1' Text='Download Completed") >= 0) || (lstVideos.get_List(i).IndexOf("Grid.Row='1' Text='Fail to download") >= 0))
                     {
                     }
                     else
@@ -123,21 +124,20 @@ namespace FreeYouTubeToMp3Downloader
         {
             int q;
 
-            // Convert.ToInt16 throws on non-numeric text or values outside Int16. On a timer pass,
-            // the Tick handler's catch absorbs that. When the limit is zero, this method starts
-            // nothing.
-            if (Convert.ToInt16(txtDownloadLimit.Text) != 0)
+            // Non-numeric text or values outside Int16 count as 2. When the limit is zero, this
+            // method starts nothing.
+            if (GetDownloadLimit() != 0)
             {
 
                 // A new item starts only while the number of running downloads is below the limit.
-                if (Convert.ToInt16(txtDownloadLimit.Text) > GetTotalDownloadProgress())
+                if (GetDownloadLimit() > GetTotalDownloadProgress())
                 {
 
                     // The break after a start means at most one queued item starts per call.
                     // Further slots fill on later ticks.
                     for (q = 0; q < lstVideos.ListCount; q++)
 
-                        if (lstVideos.get_List(q).IndexOf("Queued") >= 0)
+                        if (lstVideos.get_List(q).IndexOf("Grid.Row='1' Text='Queued'") >= 0)
                         {
                             // Proxy settings are read from the form at the moment each item
                             // starts. Later edits do not reach downloads that are already running.
@@ -173,6 +173,16 @@ namespace FreeYouTubeToMp3Downloader
                         }
                 }
             }
+        }
+
+        /// <summary>
+        /// The limit in txtDownloadLimit. Text that is not a number counts as 2, the default the
+        /// box is set back to when it loses focus holding such text.
+        /// </summary>
+        private int GetDownloadLimit()
+        {
+            short limit;
+            return Int16.TryParse(txtDownloadLimit.Text, out limit) ? limit : 2;
         }
 
         private void txtDownloadLimit_LostFocus(object sender, EventArgs e)

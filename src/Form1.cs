@@ -156,8 +156,9 @@ namespace FreeYouTubeToMp3Downloader
             for (int i = 0; i < lstVideos.ListCount; i++)
             {
                 // Status is read back from the row markup, so this text must match exactly the
-                // status strings written when a download starts or converts.
-                if ((lstVideos.get_List(i).IndexOf("Download Started...Please Wait.") >= 0) || (lstVideos.get_List(i).IndexOf("Converting ")>= 0))
+                // status strings written when a download starts or converts. They are looked for
+                // in the status line only, so a title holding the same words does not count.
+                if ((lstVideos.get_List(i).IndexOf("Grid.Row='1' Text='Download Started...Please Wait.'") >= 0) || (lstVideos.get_List(i).IndexOf("Grid.Row='1' Text='Converting ")>= 0))
                 {
                     tmpTotal += 1;
                 }
@@ -176,6 +177,11 @@ namespace FreeYouTubeToMp3Downloader
         /// </summary>
         private void LoadYouTubeURL(string strURL)
         {
+            // A video or list parameter that comes after others is moved to the front first, so the
+            // trimming below keeps it.
+            int idParameter = strURL.IndexOf(strURL.ToLower().Contains("www.youtube.com/playlist?") ? "&list=" : "&v=");
+            if (idParameter > 0) strURL = strURL.Substring(0, strURL.IndexOf("?") + 1) + strURL.Substring(idParameter + 1);
+
             // Keeps only the part before the first '&', so extra query parameters do not make the
             // same video look new. An '&' at position 0 is left alone because the test is "> 0".
             if (strURL.IndexOf("&", 0) > 0)
@@ -212,7 +218,7 @@ namespace FreeYouTubeToMp3Downloader
                                 Helper.WriteToLog(DateTime.Now.ToString() + " - URL (" + strURL + ") Loaded", Application.StartupPath.Replace(@"\", @"\\") + Helper.Chr(92) + @"FreeYouTubeToMp3Downloader.log");
                             // This placeholder row shows the raw URL as the title until the page
                             // loads. Later steps overwrite it in place at ListCount - 1.
-                            lstVideos.AddItem("<Border BorderThickness='2' BorderBrush='Orange' Margin='0, 2, 0, 2' Padding='3'><StackPanel Orientation='Horizontal'> <Grid><Grid.ColumnDefinitions><ColumnDefinition Width='Auto'/><ColumnDefinition Width='*'/></Grid.ColumnDefinitions> <Grid.RowDefinitions><RowDefinition/><RowDefinition/></Grid.RowDefinitions> <TextBlock TextAlignment='Left' FontWeight='Bold' Foreground='Navy' Text='    Video Title:'/> <TextBlock TextAlignment='Left' Grid.Row='1' FontWeight='Bold' Foreground='Navy' Text='    Status:'/> <TextBlock Margin='6, 0, 0, 0' Grid.Column='1' Text='" + strURL + "'/> <TextBlock Margin='6, 0, 0, 0' Grid.Column='1' Grid.Row='1' Text='Loading information...please wait.'/> </Grid></StackPanel></Border>");
+                            lstVideos.AddItem("<Border BorderThickness='2' BorderBrush='Orange' Margin='0, 2, 0, 2' Padding='3'><StackPanel Orientation='Horizontal'> <Grid><Grid.ColumnDefinitions><ColumnDefinition Width='Auto'/><ColumnDefinition Width='*'/></Grid.ColumnDefinitions> <Grid.RowDefinitions><RowDefinition/><RowDefinition/></Grid.RowDefinitions> <TextBlock TextAlignment='Left' FontWeight='Bold' Foreground='Navy' Text='    Video Title:'/> <TextBlock TextAlignment='Left' Grid.Row='1' FontWeight='Bold' Foreground='Navy' Text='    Status:'/> <TextBlock Margin='6, 0, 0, 0' Grid.Column='1' Text='" + HttpUtility.HtmlEncode(strURL) + "'/> <TextBlock Margin='6, 0, 0, 0' Grid.Column='1' Grid.Row='1' Text='Loading information...please wait.'/> </Grid></StackPanel></Border>");
                             lstURLs.Items.Add(strURL);
 
                             // Lets the placeholder row paint before the page download blocks the
@@ -261,6 +267,10 @@ namespace FreeYouTubeToMp3Downloader
                                         playListTitle = playListTitle.Substring(0, 47) + "...";
                                     else
                                         playListTitle = playListTitle + Helper.space(50 - playListTitle.Length);
+                                    // The row is markup: the title and the thumbnail path go into it
+                                    // (and into lstTitle and lstImages) encoded, so a quote or '<' in
+                                    // them cannot break it.
+                                    playListTitle = HttpUtility.HtmlEncode(playListTitle);
 
                                     isThumbnailExtracted2 = Helper.GetVideoThumbnail(arrPlayListVideos[0], thumbnailLocation2);
                                     //-----Add info to lists------------
@@ -268,17 +278,20 @@ namespace FreeYouTubeToMp3Downloader
                                     // The untruncated title is kept separately for logging and for
                                     // the download worker.
                                     lstLongTitle.Items.Add(strPlayListTitle);
-                                    lstImages.Items.Add("file://" + thumbnailLocation2.Replace(@"\","/"));
-                                    //-----Resize thumbnail to smaller size
-                                    System.Drawing.Image originalImage = System.Drawing.Image.FromFile(thumbnailLocation2);
-                                    // Thumbnails are shrunk to 67x50 to fit the list row.
-                                    System.Drawing.Image resizedImage = Helper.ResizeImage(originalImage, new Size(67, 50), true);
-                                    originalImage.Dispose();
-                                    resizedImage.Save(thumbnailLocation2, System.Drawing.Imaging.ImageFormat.Jpeg);
-                                    resizedImage.Dispose();
+                                    lstImages.Items.Add(HttpUtility.HtmlEncode("file://" + thumbnailLocation2.Replace(@"\","/")));
+                                    //-----Resize thumbnail to smaller size, when it could be fetched
+                                    if (isThumbnailExtracted2)
+                                    {
+                                        System.Drawing.Image originalImage = System.Drawing.Image.FromFile(thumbnailLocation2);
+                                        // Thumbnails are shrunk to 67x50 to fit the list row.
+                                        System.Drawing.Image resizedImage = Helper.ResizeImage(originalImage, new Size(67, 50), true);
+                                        originalImage.Dispose();
+                                        resizedImage.Save(thumbnailLocation2, System.Drawing.Imaging.ImageFormat.Jpeg);
+                                        resizedImage.Dispose();
+                                    }
 
                                     //------Show video information
-                                    lstVideos.set_List(lstVideos.ListCount - 1, "<Border BorderThickness='2' BorderBrush='Orange' Margin='0, 2, 0, 2' Padding='3'><StackPanel Orientation='Horizontal'> <Image Source='file://" + thumbnailLocation2.Replace(@"\","/") + "'/> <Grid><Grid.ColumnDefinitions><ColumnDefinition Width='Auto'/><ColumnDefinition Width='*'/></Grid.ColumnDefinitions> <Grid.RowDefinitions><RowDefinition/><RowDefinition/></Grid.RowDefinitions> <TextBlock TextAlignment='Left' FontWeight='Bold' Foreground='Navy' Text='    Video Title:'/> <TextBlock TextAlignment='Left' Grid.Row='1' FontWeight='Bold' Foreground='Navy' Text='    Status:'/> <TextBlock Margin='6, 0, 0, 0' Grid.Column='1' Text='" + playListTitle + "'/> <TextBlock Margin='6, 0, 0, 0' Grid.Column='1' Grid.Row='1' Text='Ready for download - [" + (arrPlayListVideos.Length - 1) + " video(s)]'/> </Grid></StackPanel></Border>");
+                                    lstVideos.set_List(lstVideos.ListCount - 1, "<Border BorderThickness='2' BorderBrush='Orange' Margin='0, 2, 0, 2' Padding='3'><StackPanel Orientation='Horizontal'> <Image Source='" + HttpUtility.HtmlEncode("file://" + thumbnailLocation2.Replace(@"\","/")) + "'/> <Grid><Grid.ColumnDefinitions><ColumnDefinition Width='Auto'/><ColumnDefinition Width='*'/></Grid.ColumnDefinitions> <Grid.RowDefinitions><RowDefinition/><RowDefinition/></Grid.RowDefinitions> <TextBlock TextAlignment='Left' FontWeight='Bold' Foreground='Navy' Text='    Video Title:'/> <TextBlock TextAlignment='Left' Grid.Row='1' FontWeight='Bold' Foreground='Navy' Text='    Status:'/> <TextBlock Margin='6, 0, 0, 0' Grid.Column='1' Text='" + playListTitle + "'/> <TextBlock Margin='6, 0, 0, 0' Grid.Column='1' Grid.Row='1' Text='Ready for download - [" + (arrPlayListVideos.Length - 1) + " video(s)]'/> </Grid></StackPanel></Border>");
 
                                     //---------Create Tag class-------------
                                     Tags videoTags = new Tags();
@@ -351,9 +364,9 @@ namespace FreeYouTubeToMp3Downloader
 
                                         strVideoTitle = videoTitle;
                                         strSplit = strURL.Split('?');
-                                        // The thumbnail file is named after the new row's index,
-                                        // so each row has its own file.
-                                        thumbnailLocation = System.IO.Path.GetTempPath() + "YThumb" + (lstVideos.ListCount - 1) + ".jpg";
+                                        // The thumbnail file gets a new name for each row, so each
+                                        // row keeps its own file when rows above it are removed.
+                                        thumbnailLocation = System.IO.Path.GetTempPath() + "YThumb" + Guid.NewGuid().ToString("N") + ".jpg";
                                         if (System.IO.File.Exists(thumbnailLocation) == true)
                                             System.IO.File.Delete(thumbnailLocation);
 
@@ -368,21 +381,26 @@ namespace FreeYouTubeToMp3Downloader
                                             videoTitle = videoTitle.Substring(0, 47) + "...";
                                         else
                                             videoTitle = videoTitle + Helper.space(50 - videoTitle.Length);
+                                        // Encoded for the row markup, as in the playlist branch.
+                                        videoTitle = HttpUtility.HtmlEncode(videoTitle);
 
                                         //-----Add info to lists------------
                                         lstTitle.Items.Add(videoTitle);
                                         lstLongTitle.Items.Add(strVideoTitle);
-                                        lstImages.Items.Add("file://" + thumbnailLocation.Replace(@"\","/"));
+                                        lstImages.Items.Add(HttpUtility.HtmlEncode("file://" + thumbnailLocation.Replace(@"\","/")));
 
-                                        //-----Resize thumbnail to smaller size
-                                        System.Drawing.Image originalImage = System.Drawing.Image.FromFile(thumbnailLocation);
-                                        System.Drawing.Image resizedImage = Helper.ResizeImage(originalImage, new Size(67, 50), true);
-                                        originalImage.Dispose();
-                                        resizedImage.Save(thumbnailLocation, System.Drawing.Imaging.ImageFormat.Jpeg);
-                                        resizedImage.Dispose();
+                                        //-----Resize thumbnail to smaller size, when it could be fetched
+                                        if (isThumbnailExtracted)
+                                        {
+                                            System.Drawing.Image originalImage = System.Drawing.Image.FromFile(thumbnailLocation);
+                                            System.Drawing.Image resizedImage = Helper.ResizeImage(originalImage, new Size(67, 50), true);
+                                            originalImage.Dispose();
+                                            resizedImage.Save(thumbnailLocation, System.Drawing.Imaging.ImageFormat.Jpeg);
+                                            resizedImage.Dispose();
+                                        }
 
                                         //------Show video information
-                                        lstVideos.set_List(lstVideos.ListCount - 1, "<Border BorderThickness='2' BorderBrush='Orange' Margin='0, 2, 0, 2' Padding='3'><StackPanel Orientation='Horizontal'> <Image Source='file://" + thumbnailLocation.Replace(@"\","/") + "'/> <Grid><Grid.ColumnDefinitions><ColumnDefinition Width='Auto'/><ColumnDefinition Width='*'/></Grid.ColumnDefinitions> <Grid.RowDefinitions><RowDefinition/><RowDefinition/></Grid.RowDefinitions> <TextBlock TextAlignment='Left' FontWeight='Bold' Foreground='Navy' Text='    Video Title:'/> <TextBlock TextAlignment='Left' Grid.Row='1' FontWeight='Bold' Foreground='Navy' Text='    Status:'/> <TextBlock Margin='6, 0, 0, 0' Grid.Column='1' Text='" + videoTitle + "'/> <TextBlock Margin='6, 0, 0, 0' Grid.Column='1' Grid.Row='1' Text='Ready for download'/> </Grid></StackPanel></Border>");
+                                        lstVideos.set_List(lstVideos.ListCount - 1, "<Border BorderThickness='2' BorderBrush='Orange' Margin='0, 2, 0, 2' Padding='3'><StackPanel Orientation='Horizontal'> <Image Source='" + HttpUtility.HtmlEncode("file://" + thumbnailLocation.Replace(@"\","/")) + "'/> <Grid><Grid.ColumnDefinitions><ColumnDefinition Width='Auto'/><ColumnDefinition Width='*'/></Grid.ColumnDefinitions> <Grid.RowDefinitions><RowDefinition/><RowDefinition/></Grid.RowDefinitions> <TextBlock TextAlignment='Left' FontWeight='Bold' Foreground='Navy' Text='    Video Title:'/> <TextBlock TextAlignment='Left' Grid.Row='1' FontWeight='Bold' Foreground='Navy' Text='    Status:'/> <TextBlock Margin='6, 0, 0, 0' Grid.Column='1' Text='" + videoTitle + "'/> <TextBlock Margin='6, 0, 0, 0' Grid.Column='1' Grid.Row='1' Text='Ready for download'/> </Grid></StackPanel></Border>");
                                         //---------Create Tag class-------------
                                         Tags videoTags = new Tags();
                                         if (chkAutoNumber.Checked == true)
@@ -412,11 +430,10 @@ namespace FreeYouTubeToMp3Downloader
                                 {
                                     bool contAutoDownload = false;
 
-                                    // Convert.ToInt16 throws if the limit box does not hold a
-                                    // number in Int16 range.
-                                    if (Convert.ToInt16(txtDownloadLimit.Text) != 0)
+                                    // A limit box that does not hold a number counts as 2.
+                                    if (GetDownloadLimit() != 0)
                                     {
-                                        if (Convert.ToInt16(txtDownloadLimit.Text) > GetTotalDownloadProgress())
+                                        if (GetDownloadLimit() > GetTotalDownloadProgress())
                                         {
                                             contAutoDownload = true;
                                         }
@@ -547,7 +564,7 @@ namespace FreeYouTubeToMp3Downloader
             bool Result = false;
             for (int i = 0; i < lstVideos.ListCount; i++)
             {
-                if ((lstVideos.get_List(i).IndexOf("Download Started...Please Wait.") >= 0) || (lstVideos.get_List(i).IndexOf("Converting ")>= 0))
+                if ((lstVideos.get_List(i).IndexOf("Grid.Row='1' Text='Download Started...Please Wait.'") >= 0) || (lstVideos.get_List(i).IndexOf("Grid.Row='1' Text='Converting ")>= 0))
                 {
                     Result = true;
                     break;

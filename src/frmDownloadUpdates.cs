@@ -97,10 +97,12 @@ namespace FreeYouTubeToMp3Downloader
 
         private static void SaveMemoryStream(MemoryStream ms, string FileName)
         {
-            FileStream outStream = File.Create(FileName);
-            ms.WriteTo(outStream);
-            outStream.Flush();
-            outStream.Close();
+            using (FileStream outStream = File.Create(FileName))
+            {
+                ms.WriteTo(outStream);
+                outStream.Flush();
+                outStream.Close();
+            }
         }
 
         private void backgroundWorker1_DoWork(object sender, DoWorkEventArgs e)
@@ -124,6 +126,12 @@ namespace FreeYouTubeToMp3Downloader
 
         private void backgroundWorker1_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            // A failed download is shown, and its broken file removed so the update is offered again.
+            if (e.Error != null)
+            {
+                if (File.Exists(Application.StartupPath + "\\Updates\\" + this.S3RemoteFile)) File.Delete(Application.StartupPath + "\\Updates\\" + this.S3RemoteFile);
+                MessageBox.Show(e.Error.Message, "Error Downloading Update", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            }
             this.Close();
         }
     }

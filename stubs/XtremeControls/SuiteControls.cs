@@ -206,7 +206,7 @@ namespace AxXtremeSuiteControls
             if (row.Thumbnail != null) row.Thumbnail.Dispose();
             row.Thumbnail = null;
             Match img = ImageSource.Match(markup);
-            string path = img.Success ? img.Groups[1].Value : "";
+            string path = img.Success ? WebUtility.HtmlDecode(img.Groups[1].Value) : "";
             if (path.StartsWith("file://")) path = path.Substring(7);
             if (path.Length > 0 && File.Exists(path))
             {

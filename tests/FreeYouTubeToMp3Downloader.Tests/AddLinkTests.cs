@@ -22,8 +22,12 @@ namespace FreeYouTubeToMp3Downloader.Tests
             Ui.WriteLibraryVideo(dir, "clip1", "First Clip", "May 1, 2012");
             Ui.WriteLibraryVideo(dir, "clip2", "Second Clip", "June 15, 2012");
             Ui.WriteLibraryVideo(dir, "clip3", "Third Clip", "July 4, 2012");
+            Ui.WriteLibraryVideo(dir, "clip4", "Converting Queued Tapes: Don't <Stop> & Go", "July 4, 2012");
+            Ui.WriteLibraryVideo(dir, "nothumb", "No Thumbnail", "July 4, 2012");
+            File.Delete(Path.Combine(dir, "videos", "nothumb", "thumb.jpg"));
             Directory.CreateDirectory(Path.Combine(dir, "playlists"));
             File.WriteAllLines(Path.Combine(dir, "playlists", "PLtwo.txt"), new[] { "Two Clips", "clip1", "clip2" });
+            File.WriteAllLines(Path.Combine(dir, "playlists", "PLnothumb.txt"), new[] { "No Thumbnails", "nothumb", "clip1" });
             site = new VideoSite.VideoSiteServer(dir, 0);
             site.Start();
         }
@@ -74,6 +78,11 @@ namespace FreeYouTubeToMp3Downloader.Tests
                 Assert.Equal(new DateTime(2012, 5, 1).ToShortDateString(), tags.UploadDate);
                 Assert.Equal(thumb, tags.ArtWorkFile);
                 Assert.Equal(Watch + "clip1", Ui.Get<ListBox>(form, "lstURLs").Items[0]);
+
+                // The video parameter after another one.
+                Assert.Empty(Ui.AddLink(form, "http://www.youtube.com/watch?feature=related&v=clip2&t=5"));
+                Assert.Contains("Text='Second Clip ", Rows(form)[1]);
+                Assert.Equal(Watch + "clip2", Ui.Get<ListBox>(form, "lstURLs").Items[1]);
             }
             finally
             {
@@ -122,6 +131,9 @@ namespace FreeYouTubeToMp3Downloader.Tests
                 Assert.Contains("First Clip", rows[1]);
                 Assert.Equal("Ready for download", Status(rows[1]));
                 Assert.Equal(Watch + "clip1", Ui.Get<ListBox>(form, "lstURLs").Items[1]);
+                // The new row's thumbnail does not take the file of the row that moved up.
+                List<Tags> tags = Ui.Get<List<Tags>>(form, "mTags");
+                Assert.NotEqual(tags[0].ArtWorkFile, tags[1].ArtWorkFile);
             }
             finally
             {
@@ -144,6 +156,47 @@ namespace FreeYouTubeToMp3Downloader.Tests
                 Ui.Get<TextBox>(form, "txtProxyUsername").Text = "";
                 Assert.Equal(new[] { "Input Valid Proxy" }, Ui.AddLink(form, Watch + "clip2"));
                 Assert.Single(Rows(form));
+            }
+            finally
+            {
+                Ui.Close(form);
+            }
+        }
+
+        [Fact]
+        public void LinksWhoseThumbnailCannotBeFetchedAreAddedWithoutIt()
+        {
+            Form1 form = Open();
+            try
+            {
+                Assert.Empty(Ui.AddLink(form, Watch + "nothumb"));
+                Assert.Empty(Ui.AddLink(form, "http://www.youtube.com/playlist?list=PLnothumb"));
+                string[] rows = Rows(form);
+                Assert.Equal("Ready for download", Status(rows[0]));
+                Assert.Equal("Ready for download - [2 video(s)]", Status(rows[1]));
+            }
+            finally
+            {
+                Ui.Close(form);
+            }
+        }
+
+        [Fact]
+        public void TitleWithQuotesAndStatusWordsShowsWholeAndIsNotTakenForAStatus()
+        {
+            Form1 form = Open();
+            try
+            {
+                Ui.AddLink(form, Watch + "clip4");
+                Match title = Regex.Match(Rows(form).Single(), "Grid.Column='1' Text='([^']*)'");
+                Assert.Equal("Converting Queued Tapes: Don't <Stop> & Go", System.Net.WebUtility.HtmlDecode(title.Groups[1].Value).Trim());
+                // Not started as a queued row, and Clear is not refused as if it were converting.
+                Ui.Pump(() => false, 1500);
+                Assert.Equal("Ready for download", Status(Rows(form).Single()));
+                List<string> seen = Ui.Answer(f => DialogResult.OK);
+                Ui.Ribbon(form, 9002);
+                Assert.Empty(seen);
+                Assert.Empty(Rows(form));
             }
             finally
             {
@@ -193,6 +246,12 @@ namespace FreeYouTubeToMp3Downloader.Tests
                 Ui.AddLink(form, Watch + "clip2");
                 Assert.Equal("Queued", Status(Rows(form)[1]));
                 Assert.True(Ui.Pump(() => Status(Rows(form)[0]) != "Download Started...Please Wait."));
+
+                // A limit box that holds no number counts as 2, here and for timer2's queue.
+                Ui.Get<TextBox>(form, "txtDownloadLimit").Text = "";
+                Ui.AddLink(form, Watch + "clip3");
+                Assert.Equal("Download Started...Please Wait.", Status(Rows(form)[2]));
+                Assert.True(Ui.Pump(() => Status(Rows(form)[1]) != "Queued"));
             }
             finally
             {

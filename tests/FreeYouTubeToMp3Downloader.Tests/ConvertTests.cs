@@ -110,6 +110,12 @@ namespace FreeYouTubeToMp3Downloader.Tests
                 foreach (string tag in new[] { "title=Bars and Tone One", "artist=Artist A", "album=Album B", "date=2012", "track=7", "comment=Comment C", "genre=Rock", "attached_pic=1" })
                     Assert.Contains(tag, probe);
             });
+            // A row whose thumbnail could not be fetched gets its tags without artwork.
+            string dir = Video("convert-noart");
+            Tags tags = new Tags { Title = "Original_Video_Name", Artist = "Artist A", ArtWorkFile = Path.Combine(dir, "none.jpg") };
+            string[] presets = File.ReadAllLines(Path.Combine(Application.StartupPath, "Preset.ini"));
+            Assert.True(new AudioConverter().ConvertToMP3(dir + "\\v.mp4", "MP3 128 kBit/s", presets, "NoArt", tags, false, false, false));
+            Assert.Contains("artist=Artist A", Probe(Path.Combine(dir, "NoArt.mp3")));
         }
 
         [Fact]
@@ -243,9 +249,12 @@ namespace FreeYouTubeToMp3Downloader.Tests
             Environment.SetEnvironmentVariable("SHUTDOWN_STANDIN_LOG", record);
             WithForm("convert-turnoff", (form, output) =>
             {
+                // An empty list has nothing completed.
+                Ui.Get<CheckBox>(form, "chkTurnOff").Checked = true;
+                Ui.Pump(() => false, 1500);
+                Assert.False(File.Exists(record));
                 Ui.AddLink(form, One);
                 Ui.AddLink(form, "http://www.youtube.com/watch?v=aaaaaaaaaa2");
-                Ui.Get<CheckBox>(form, "chkTurnOff").Checked = true;
                 Download(form, 0);
                 Ui.Pump(() => false, 2500);
                 Assert.False(File.Exists(record));

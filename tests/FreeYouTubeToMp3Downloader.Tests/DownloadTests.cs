@@ -48,7 +48,7 @@ namespace FreeYouTubeToMp3Downloader.Tests
             Assert.True(Ui.Pump(() => Enumerable.Range(0, 3).All(i => Ui.Row(form, i).Contains("Download Completed.")), 60000));
             Same("aaaaaaaaaa1", Saved("Bars and Tone One"));
             Same("aaaaaaaaaa2", Saved("Bars and Tone Two"));
-            Same("aaaaaaaaaa3", Saved("Clip aaaaaaaaaa3"));
+            Same("aaaaaaaaaa3", Saved("Clip  aaaaaaaaaa3 "));
             Assert.Equal(3, Directory.GetFiles(output, "*.mp3").Length);
         }
 
@@ -117,6 +117,48 @@ namespace FreeYouTubeToMp3Downloader.Tests
             Ui.Ribbon(form, 9002);
             Assert.Equal(new[] { 0, 0, 0, 0, 0, 0 }, Counts());
             Assert.Equal(2, seen.Count);
+        }
+
+        [Fact]
+        public void RowRemovedAboveWhileTheWorkerLooksUpFormatsKeepsTheWorkersRow()
+        {
+            Open("3", Watch + "aaaaaaaaaa1", Watch + "aaaaaaaaaa2");
+            TcpListener mute = new TcpListener(IPAddress.Loopback, 0);
+            mute.Start();
+            Ui.Get<TextBox>(form, "txtProxyPort").Text = ((IPEndPoint)mute.LocalEndpoint).Port.ToString();
+            Select(1);
+            Ui.Click(form, "btnDownload");
+            Select(0);
+            Ui.Click(form, "btnRemove");
+            mute.Stop();
+            Assert.True(Ui.Pump(() => Ui.Row(form, 0).Contains("Could not download.")));
+            Assert.Contains("Bars and Tone Two", Ui.Row(form, 0));
+            Assert.Empty(seen);
+        }
+
+        [Fact]
+        public void LookupThatFailsIsShownAndLeavesTheRowReadyAgain()
+        {
+            Open("3", Watch + "aaaaaaaaaa1");
+            // The page now comes from a site whose list of formats breaks off.
+            TcpListener broken = new TcpListener(IPAddress.Loopback, 0);
+            broken.Start();
+            Ui.Get<TextBox>(form, "txtProxyPort").Text = ((IPEndPoint)broken.LocalEndpoint).Port.ToString();
+            new Thread(() =>
+            {
+                using (TcpClient client = broken.AcceptTcpClient())
+                using (NetworkStream s = client.GetStream())
+                {
+                    StreamReader reader = new StreamReader(s, Encoding.ASCII);
+                    while (reader.ReadLine() != "") { }
+                    byte[] reply = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 38\r\nConnection: close\r\n\r\n\"url_encoded_fmt_stream_map\": \"itag=22");
+                    s.Write(reply, 0, reply.Length);
+                }
+            }) { IsBackground = true }.Start();
+            Ui.Ribbon(form, 9003);
+            Assert.True(Ui.Pump(() => seen.Count == 1));
+            Assert.Contains("Grid.Row='1' Text='Ready for download'", Ui.Row(form, 0));
+            broken.Stop();
         }
 
         [Fact]
@@ -211,8 +253,8 @@ namespace FreeYouTubeToMp3Downloader.Tests
             Assert.False(late || done.IsBusy || File.Exists(done.OutputFile));
         }
 
-        // The stand-in's library (made again if another test's Form1_Load killed its ffmpeg), a third clip,
-        // two 32 MB ones (a clip and padding), one with no format, a playlist of a large and a small one.
+        // The stand-in's library (made again if another test's Form1_Load killed its ffmpeg), a third clip with quotes in
+        // its title, two 32 MB ones (a clip and padding), one with no format, a playlist of a large and a small one.
         private static string MakeLibrary()
         {
             string dir = null, script = Path.Combine(Application.StartupPath, "..", "..", "..", "..", "..", "stubs", "make-library.sh");
@@ -221,7 +263,7 @@ namespace FreeYouTubeToMp3Downloader.Tests
             string videos = Path.Combine(dir, "videos"), a1 = Path.Combine(videos, "aaaaaaaaaa1");
             foreach (string id in new[] { "aaaaaaaaaa3", "bbbbbbbbbb1", "bbbbbbbbbb2", "nnnnnnnnnn1" })
             {
-                Ui.WriteLibraryVideo(dir, id, "Clip " + id, "May 1, 2012");
+                Ui.WriteLibraryVideo(dir, id, id == "aaaaaaaaaa3" ? "Clip \"" + id + "\"" : "Clip " + id, "May 1, 2012");
                 if (id[0] == 'n') continue;
                 File.Copy(Path.Combine(a1, "22.mp4"), Path.Combine(videos, id, "22.mp4"));
                 if (id[0] == 'b') using (FileStream f = File.OpenWrite(Path.Combine(videos, id, "22.mp4"))) f.SetLength(32000000);

@@ -67,6 +67,12 @@ namespace FreeYouTubeToMp3Downloader.Tests
             Directory.CreateDirectory(Path.Combine(root, "yt2mp3-updates"));
             Assert.False(Check(DialogResult.Yes));
             Assert.Empty(seen);
+
+            // A download that cannot be saved is shown, not closed as if it were done.
+            File.WriteAllBytes(Path.Combine(root, "yt2mp3-updates", "Setup.exe"), new byte[100]);
+            Directory.CreateDirectory(updates + "\\Setup.exe");
+            Assert.True(Check(DialogResult.Yes));
+            Assert.Equal(new[] { "Update Software", "Error Downloading Update" }, seen);
         }
 
         [Fact]
