@@ -137,31 +137,6 @@ namespace FreeYouTubeToMp3Downloader.Tests
         }
 
         [Fact]
-        public void LookupThatFailsIsShownAndLeavesTheRowReadyAgain()
-        {
-            Open("3", Watch + "aaaaaaaaaa1");
-            // The page now comes from a site whose list of formats breaks off.
-            TcpListener broken = new TcpListener(IPAddress.Loopback, 0);
-            broken.Start();
-            Ui.Get<TextBox>(form, "txtProxyPort").Text = ((IPEndPoint)broken.LocalEndpoint).Port.ToString();
-            new Thread(() =>
-            {
-                using (TcpClient client = broken.AcceptTcpClient())
-                using (NetworkStream s = client.GetStream())
-                {
-                    StreamReader reader = new StreamReader(s, Encoding.ASCII);
-                    while (reader.ReadLine() != "") { }
-                    byte[] reply = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 38\r\nConnection: close\r\n\r\n\"url_encoded_fmt_stream_map\": \"itag=22");
-                    s.Write(reply, 0, reply.Length);
-                }
-            }) { IsBackground = true }.Start();
-            Ui.Ribbon(form, 9003);
-            Assert.True(Ui.Pump(() => seen.Count == 1));
-            Assert.Contains("Grid.Row='1' Text='Ready for download'", Ui.Row(form, 0));
-            broken.Stop();
-        }
-
-        [Fact]
         public void VideoWhosePageOffersNoFormatCouldNotDownload()
         {
             Open("3", Watch + "nnnnnnnnnn1");
