@@ -58,14 +58,14 @@ namespace FreeYouTubeToMp3Downloader
             {
                 //START CONVERTING TO MP3
                 string Audiofilewithextensions = GenerateTempMP3FileName();
-                string AudioProgram = @"coder\ffmpeg.exe";
-                string AudioProgram2 = @"coder\lame.exe";
+                string FfmpegProgram = @"coder\ffmpeg.exe";
+                string LameProgram = @"coder\lame.exe";
                 string Extension = "mp3";
                 string Bitrate = "";
                 string Bitratetype = "";
                 string Framerate = "";
                 string Channel = "";
-                string Audiofileonly = "";
+                string AudioFolder = "";
                 string Codec = @"copy";
                 string AudioIdTag = pVideoTitle;
                 string AudioTags = " -metadata title=" + Helper.Chr(34) + EscapeArgument(pTag.Title.ToString().Replace("Original_Video_Name", pVideoTitle).Trim()) + Helper.Chr(34);
@@ -89,9 +89,9 @@ namespace FreeYouTubeToMp3Downloader
                 if (AudioIdTag.EndsWith("."))
                     AudioIdTag = AudioIdTag.Substring(0, AudioIdTag.Length - 1);
 
-                foreach (string stemp in pPresets)
+                foreach (string presetLine in pPresets)
                 {
-                    string[] presets = stemp.Split('|');
+                    string[] presets = presetLine.Split('|');
                     if (presets.Length > 4)
                     {
                         if (presets[4].ToLower() == pAudioFormat.ToLower())
@@ -162,11 +162,11 @@ namespace FreeYouTubeToMp3Downloader
                     string[] dir = pYouTubeFile.Split('\\');
                     for (int i = 0; i < dir.Length - 1; i++)
                     {
-                        Audiofileonly = Audiofileonly + dir[i] + @"\";
+                        AudioFolder = AudioFolder + dir[i] + @"\";
                     }
 
 
-                    string fileName = Audiofileonly + AudioIdTag;
+                    string fileName = AudioFolder + AudioIdTag;
                     if (fileName.EndsWith("."))
                         fileName = fileName.Substring(0, fileName.Length - 1);
                     string AudioOutput = fileName + "." + Extension;
@@ -196,7 +196,7 @@ namespace FreeYouTubeToMp3Downloader
 
                     processexited = false;
                     Process ps = new Process();
-                    ps.StartInfo.FileName = Application.StartupPath + Helper.Chr(92) + AudioProgram;
+                    ps.StartInfo.FileName = Application.StartupPath + Helper.Chr(92) + FfmpegProgram;
                     ps.StartInfo.Arguments = "-i " + Helper.Chr(34) + EscapeArgument(pYouTubeFile) + Helper.Chr(34) + " -vn -acodec " + Codec + Framerate + Channel + Bitrate + AudioTags + " " + Helper.Chr(34) + EscapeArgument(AudioOutput) + Helper.Chr(34);
                     ps.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
                     ps.EnableRaisingEvents = true;
@@ -222,7 +222,7 @@ namespace FreeYouTubeToMp3Downloader
 
                             processexited = false;
                             ps = new Process();
-                            ps.StartInfo.FileName = Application.StartupPath + Helper.Chr(92) + AudioProgram2;
+                            ps.StartInfo.FileName = Application.StartupPath + Helper.Chr(92) + LameProgram;
                             if (pAudioFormat.IndexOf("Lame Insane") >= 0)
                             {
                                 ps.StartInfo.Arguments = "--preset insane -m j" + Bitratetype + " " + Helper.Chr(34) + EscapeArgument(AudioOutput) + Helper.Chr(34) + " " + Helper.Chr(34) + EscapeArgument(Application.StartupPath + Helper.Chr(92) + Audiofilewithextensions) + Helper.Chr(34);
@@ -271,7 +271,7 @@ namespace FreeYouTubeToMp3Downloader
 
                             processexited = false;
                             ps = new Process();
-                            ps.StartInfo.FileName = Application.StartupPath + Helper.Chr(92) + AudioProgram2;
+                            ps.StartInfo.FileName = Application.StartupPath + Helper.Chr(92) + LameProgram;
                             //Keep the preset's quality: lame encodes the file again while adding the tags
                             string LameQuality = Bitrate.Replace(" -ab ", "-b ").Replace("K", "") + " ";
                             if (pAudioFormat.IndexOf("Lame Insane") >= 0) LameQuality = "--preset insane -m j" + Bitratetype + " ";
@@ -347,10 +347,10 @@ namespace FreeYouTubeToMp3Downloader
         {
             try
             {
-                iTunesApp ie = new iTunesApp();
+                iTunesApp iTunes = new iTunesApp();
                 bool foundplaylist = false;
                 IITUserPlaylist dlplaylist = null;
-                foreach (IITPlaylist playlist1 in ie.LibrarySource.Playlists)
+                foreach (IITPlaylist playlist1 in iTunes.LibrarySource.Playlists)
                 {
                     if (playlist1.Name == "Downloads - " + DateTime.Today.ToShortDateString())
                     {
@@ -362,7 +362,7 @@ namespace FreeYouTubeToMp3Downloader
 
                 if (!foundplaylist)
                 {
-                    dlplaylist = (IITUserPlaylist)ie.CreatePlaylist("Downloads - " + DateTime.Today.ToShortDateString());
+                    dlplaylist = (IITUserPlaylist)iTunes.CreatePlaylist("Downloads - " + DateTime.Today.ToShortDateString());
                 }
 
                 dlplaylist.AddFile(pAudioFile);

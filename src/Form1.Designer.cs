@@ -974,8 +974,8 @@ namespace FreeYouTubeToMp3Downloader
 			GroupClearURL.Caption = StringTable.Get("DOWNLOAD_CLEARLIST");
 			GroupDownload.Caption = StringTable.Get("DOWNLOAD_MP3");
 			GroupOpenFolder.Caption = StringTable.Get("DOWNLOAD_OPENFOLDER");
-			TabConvertVideo.Caption = StringTable.Get("RIBBON_SETTINGS");
-			GroupAddFile.Caption = StringTable.Get("TAB_GENERAL");
+			TabSettings.Caption = StringTable.Get("RIBBON_SETTINGS");
+			GroupGeneral.Caption = StringTable.Get("TAB_GENERAL");
 			axTabControl1.Item(0).Caption = StringTable.Get("TAB_GENERAL");
 			axTabControl1.Item(1).Caption = StringTable.Get("TAB_ADVANCE");
 			axTabControl1.Item(2).Caption = StringTable.Get("TAB_OUTPUT");
@@ -1108,23 +1108,23 @@ namespace FreeYouTubeToMp3Downloader
 			{
 				RegistryHelper.SaveSetting(c_App, cboLanguages.Name, cboLanguages.SelectedIndex.ToString());
 
-				System.Globalization.CultureInfo mCultureInfo = StringTable.CurrentCulture;
+				System.Globalization.CultureInfo cultureInfo = StringTable.CurrentCulture;
 
 				if (cboLanguages.SelectedIndex == 0)
-					mCultureInfo = System.Globalization.CultureInfo.CreateSpecificCulture("en-US");
+					cultureInfo = System.Globalization.CultureInfo.CreateSpecificCulture("en-US");
 				else if (cboLanguages.SelectedIndex == 1)
-					mCultureInfo = System.Globalization.CultureInfo.CreateSpecificCulture("de-DE");
+					cultureInfo = System.Globalization.CultureInfo.CreateSpecificCulture("de-DE");
 				else if (cboLanguages.SelectedIndex == 2)
-					mCultureInfo = System.Globalization.CultureInfo.CreateSpecificCulture("es-ES");
+					cultureInfo = System.Globalization.CultureInfo.CreateSpecificCulture("es-ES");
 				else if (cboLanguages.SelectedIndex == 3)
-					mCultureInfo = System.Globalization.CultureInfo.CreateSpecificCulture("fr-FR");
+					cultureInfo = System.Globalization.CultureInfo.CreateSpecificCulture("fr-FR");
 				else if (cboLanguages.SelectedIndex == 4)
-					mCultureInfo = System.Globalization.CultureInfo.CreateSpecificCulture("ja-JP");
+					cultureInfo = System.Globalization.CultureInfo.CreateSpecificCulture("ja-JP");
 				else if (cboLanguages.SelectedIndex == 5)
-					mCultureInfo = System.Globalization.CultureInfo.CreateSpecificCulture("fil-PH");
+					cultureInfo = System.Globalization.CultureInfo.CreateSpecificCulture("fil-PH");
 
-				StringTable.Load(mCultureInfo);
-				StringTable.CurrentCulture = mCultureInfo;
+				StringTable.Load(cultureInfo);
+				StringTable.CurrentCulture = cultureInfo;
 				SetLanguage();
 			}
 		}
@@ -1418,34 +1418,34 @@ namespace FreeYouTubeToMp3Downloader
 
 		private void btnPaste_Click(object sender, System.EventArgs e)
 		{
-			string zText = "";
+			string clipboardText = "";
 
 			if (Clipboard.ContainsText())
-				zText = Clipboard.GetText();
+				clipboardText = Clipboard.GetText();
 			else
-				zText = "";
+				clipboardText = "";
 
-			if (zText.IndexOf("http://www.youtube.com/watch?v=", 0) >= 0 ||
-				zText.IndexOf("https://www.youtube.com/watch?v=", 0) >= 0 ||
-				zText.IndexOf("http://www.youtube.com/playlist?list=", 0) >= 0 ||
-				zText.IndexOf("https://www.youtube.com/playlist?list=", 0) >= 0)
+			if (clipboardText.IndexOf("http://www.youtube.com/watch?v=", 0) >= 0 ||
+				clipboardText.IndexOf("https://www.youtube.com/watch?v=", 0) >= 0 ||
+				clipboardText.IndexOf("http://www.youtube.com/playlist?list=", 0) >= 0 ||
+				clipboardText.IndexOf("https://www.youtube.com/playlist?list=", 0) >= 0)
 			{
-				if (zText.IndexOf("\r\n", 0) >= 0)
+				if (clipboardText.IndexOf("\r\n", 0) >= 0)
 				{
-					string[] arrList = zText.Split(new string[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
-					foreach (string strList in arrList)
+					string[] lines = clipboardText.Split(new string[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
+					foreach (string line in lines)
 					{
-						if (strList.IndexOf("http://www.youtube.com/watch?v=", 0) >= 0 ||
-							strList.IndexOf("https://www.youtube.com/watch?v=", 0) >= 0 ||
-							strList.IndexOf("http://www.youtube.com/playlist?list=", 0) >= 0 ||
-							strList.IndexOf("https://www.youtube.com/playlist?list=", 0) >= 0)
+						if (line.IndexOf("http://www.youtube.com/watch?v=", 0) >= 0 ||
+							line.IndexOf("https://www.youtube.com/watch?v=", 0) >= 0 ||
+							line.IndexOf("http://www.youtube.com/playlist?list=", 0) >= 0 ||
+							line.IndexOf("https://www.youtube.com/playlist?list=", 0) >= 0)
 						{
-							LoadYouTubeURL(strList);
+							LoadYouTubeURL(line);
 						}
 					}
 				}
 				else
-					LoadYouTubeURL(zText);
+					LoadYouTubeURL(clipboardText);
 			}
 
 			if (lstVideos.ListCount > 0)

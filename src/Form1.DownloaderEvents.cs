@@ -258,10 +258,10 @@ namespace FreeYouTubeToMp3Downloader
                     // no limit, so the item is never queued.
                     if (GetDownloadLimit() != 0)
                     {
-                        // The item is queued once the value from GetTotalDownloadProgress reaches
+                        // The item is queued once the value from GetActiveDownloadCount reaches
                         // the limit. For example, with a limit of 2 and a value of 2, the row
                         // shows "Queued" and no worker starts.
-                        if (GetDownloadLimit() <= GetTotalDownloadProgress())
+                        if (GetDownloadLimit() <= GetActiveDownloadCount())
                         {
                             isQueued = true;
                         }
@@ -278,7 +278,7 @@ namespace FreeYouTubeToMp3Downloader
                         // The proxy settings are copied into fields at start time, so later edits
                         // to the boxes do not change this download's values.
                         mProxyPort = txtProxyPort.Text;
-                        mProxyUsename = txtProxyUsername.Text;
+                        mProxyUsername = txtProxyUsername.Text;
                         mProxyPassword = txtProxyPassword.Text;
                         mProxyType = cboProxy.SelectedIndex;
 

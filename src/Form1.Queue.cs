@@ -130,7 +130,7 @@ namespace FreeYouTubeToMp3Downloader
             {
 
                 // A new item starts only while the number of running downloads is below the limit.
-                if (GetDownloadLimit() > GetTotalDownloadProgress())
+                if (GetDownloadLimit() > GetActiveDownloadCount())
                 {
 
                     // The break after a start means at most one queued item starts per call.
@@ -143,7 +143,7 @@ namespace FreeYouTubeToMp3Downloader
                             // starts. Later edits do not reach downloads that are already running.
                             mProxyAddress = txtProxyAddress.Text;
                             mProxyPort = txtProxyPort.Text;
-                            mProxyUsename = txtProxyUsername.Text;
+                            mProxyUsername = txtProxyUsername.Text;
                             mProxyPassword = txtProxyPassword.Text;
                             mProxyType = cboProxy.SelectedIndex;
                             if (this.chkEnableLogging.Checked)

@@ -22,7 +22,7 @@ namespace FreeYouTubeToMp3Downloader
         // Proxy Setting
         private string mProxyAddress = "";
         private string mProxyPort = "";
-        private string mProxyUsename = "";
+        private string mProxyUsername = "";
         private string mProxyPassword = "";
         private int mProxyType = -1;
 
@@ -32,11 +32,11 @@ namespace FreeYouTubeToMp3Downloader
 
         private RibbonBar MyRibbonBar = null;
         private RibbonTab TabDownloadYouTube = null;
-        private RibbonTab TabConvertVideo = null;
+        private RibbonTab TabSettings = null;
         private RibbonGroup GroupAddURL = null;
         private RibbonGroup GroupDownload = null;
         private RibbonGroup GroupClearURL = null;
-        private RibbonGroup GroupAddFile = null;
+        private RibbonGroup GroupGeneral = null;
         private RibbonGroup GroupOpenFolder = null;
 
         #region " Ribbon Bar Code "
@@ -155,22 +155,22 @@ namespace FreeYouTubeToMp3Downloader
                         // Download is pressed again.
                         if (lstVideos.get_List(i).IndexOf("Grid.Row='1' Text='Ready for download") >= 0)
                         {
-                            bool IsOK = false;
+                            bool isQueued = false;
                             // Text in txtDownloadLimit that is empty, not a number, or outside
                             // -32768..32767 counts as 2. A limit of 0 turns the check off and
                             // every ready row starts at once.
                             if (GetDownloadLimit() != 0)
                             {
                                 // With a limit of 3, a row is marked Queued instead of started
-                                // once GetTotalDownloadProgress returns 3 or more; queued rows no
+                                // once GetActiveDownloadCount returns 3 or more; queued rows no
                                 // longer match "Ready for download" on later passes.
-                                if (GetDownloadLimit() <= GetTotalDownloadProgress())
+                                if (GetDownloadLimit() <= GetActiveDownloadCount())
                                 {
-                                    IsOK = true;
+                                    isQueued = true;
                                 }
                             }
 
-                            if (IsOK == true)
+                            if (isQueued == true)
                             {
                                 lstVideos.set_List(i, "<Border BorderThickness='2' BorderBrush='Orange' Margin='0, 2, 0, 2' Padding='3'><StackPanel Orientation='Horizontal'> <Image Source='" + lstImages.Items[i].ToString() + "'/> <Grid><Grid.ColumnDefinitions><ColumnDefinition Width='Auto'/><ColumnDefinition Width='*'/></Grid.ColumnDefinitions> <Grid.RowDefinitions><RowDefinition/><RowDefinition/></Grid.RowDefinitions> <TextBlock TextAlignment='Left' FontWeight='Bold' Foreground='Navy' Text='    Video Title:'/> <TextBlock TextAlignment='Left' Grid.Row='1' FontWeight='Bold' Foreground='Navy' Text='    Status:'/> <TextBlock Margin='6, 0, 0, 0' Grid.Column='1' Text='" + lstTitle.Items[i].ToString() + "'/> <TextBlock Margin='6, 0, 0, 0' Grid.Column='1' Grid.Row='1' Text='Queued'/> </Grid></StackPanel></Border>");
                             }
@@ -181,7 +181,7 @@ namespace FreeYouTubeToMp3Downloader
                                 // downloads started after it, not ones already running.
                                 mProxyAddress = txtProxyAddress.Text;
                                 mProxyPort = txtProxyPort.Text;
-                                mProxyUsename = txtProxyUsername.Text;
+                                mProxyUsername = txtProxyUsername.Text;
                                 mProxyPassword = txtProxyPassword.Text;
                                 mProxyType = cboProxy.SelectedIndex;
 
@@ -346,12 +346,12 @@ namespace FreeYouTubeToMp3Downloader
             pControl.Height = 65;
             pControl.SetIconSize(64, 64);
 
-            // Add a Convert Video tab
-            TabConvertVideo = MyRibbonBar.InsertTab(1, StringTable.Get("RIBBON_SETTINGS"));
-            TabConvertVideo.Id = 5005;
+            // Add a Settings tab
+            TabSettings = MyRibbonBar.InsertTab(1, StringTable.Get("RIBBON_SETTINGS"));
+            TabSettings.Id = 5005;
 
-            GroupAddFile = TabConvertVideo.Groups.AddGroup(StringTable.Get("TAB_GENERAL"), 9009);
-            pControl = GroupAddFile.Add(XTPControlType.xtpControlLabel, 9009, "", false, false);
+            GroupGeneral = TabSettings.Groups.AddGroup(StringTable.Get("TAB_GENERAL"), 9009);
+            pControl = GroupGeneral.Add(XTPControlType.xtpControlLabel, 9009, "", false, false);
             pControl.Width = 100;
             pControl.Height = 65;
             pControl.SetIconSize(64, 64);
@@ -406,10 +406,10 @@ namespace FreeYouTubeToMp3Downloader
             try
             {
                 System.IO.DirectoryInfo dir = new System.IO.DirectoryInfo(Application.StartupPath);
-                System.IO.FileInfo[] arry = dir.GetFiles("*.mp3");
-                for (int i = 0; i < arry.Length; i++)
+                System.IO.FileInfo[] mp3Files = dir.GetFiles("*.mp3");
+                for (int i = 0; i < mp3Files.Length; i++)
                 {
-                    System.IO.FileInfo fi = arry[i];
+                    System.IO.FileInfo fi = mp3Files[i];
                     fi.Delete();
                 }
             }
@@ -559,27 +559,27 @@ namespace FreeYouTubeToMp3Downloader
             chkAddArtwork.Checked = Helper.iif(RegistryHelper.GetSetting(c_App, chkAddArtwork.Name, "true") == "true", true, false);
             txtDefaultComment.Text = RegistryHelper.GetSetting(c_App, txtDefaultComment.Name, "http://downloader.example");
 
-            System.Globalization.CultureInfo cci = StringTable.CurrentCulture;
+            System.Globalization.CultureInfo cultureInfo = StringTable.CurrentCulture;
 
             // The language combo order must match this list; an index outside 0..5 keeps the
             // current StringTable culture.
             if (cboLanguages.SelectedIndex == 0)
-                cci = System.Globalization.CultureInfo.CreateSpecificCulture("en-US");
+                cultureInfo = System.Globalization.CultureInfo.CreateSpecificCulture("en-US");
             else if (cboLanguages.SelectedIndex == 1)
-                cci = System.Globalization.CultureInfo.CreateSpecificCulture("de-DE");
+                cultureInfo = System.Globalization.CultureInfo.CreateSpecificCulture("de-DE");
             else if (cboLanguages.SelectedIndex == 2)
-                cci = System.Globalization.CultureInfo.CreateSpecificCulture("es-ES");
+                cultureInfo = System.Globalization.CultureInfo.CreateSpecificCulture("es-ES");
             else if (cboLanguages.SelectedIndex == 3)
-                cci = System.Globalization.CultureInfo.CreateSpecificCulture("fr-FR");
+                cultureInfo = System.Globalization.CultureInfo.CreateSpecificCulture("fr-FR");
             else if (cboLanguages.SelectedIndex == 4)
-                cci = System.Globalization.CultureInfo.CreateSpecificCulture("ja-JP");
+                cultureInfo = System.Globalization.CultureInfo.CreateSpecificCulture("ja-JP");
             else if (cboLanguages.SelectedIndex == 5)
-                cci = System.Globalization.CultureInfo.CreateSpecificCulture("fil-PH");
+                cultureInfo = System.Globalization.CultureInfo.CreateSpecificCulture("fil-PH");
 
             // The strings for the chosen culture are loaded before SetLanguage so the labels it
             // sets come from that language.
-            StringTable.Load(cci);
-            StringTable.CurrentCulture = cci;
+            StringTable.Load(cultureInfo);
+            StringTable.CurrentCulture = cultureInfo;
             
             SetLanguage();
 

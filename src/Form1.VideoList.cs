@@ -346,7 +346,7 @@ namespace FreeYouTubeToMp3Downloader
                     {
                         // When the number of active downloads has reached the limit, the row is
                         // marked Queued and no worker is started.
-                        if (GetDownloadLimit() <= GetTotalDownloadProgress())
+                        if (GetDownloadLimit() <= GetActiveDownloadCount())
                         {
                             bLimit = true;
                         }
@@ -365,7 +365,7 @@ namespace FreeYouTubeToMp3Downloader
                     // controls.
                     mProxyAddress = txtProxyAddress.Text;
                     mProxyPort = txtProxyPort.Text;
-                    mProxyUsename = txtProxyUsername.Text;
+                    mProxyUsername = txtProxyUsername.Text;
                     mProxyPassword = txtProxyPassword.Text;
                     mProxyType = cboProxy.SelectedIndex;
                     // The log file sits in the application folder; Chr(92) is the backslash
@@ -490,9 +490,9 @@ namespace FreeYouTubeToMp3Downloader
         {
             MyBackgroundWorker worker = (MyBackgroundWorker)sender;
             if(worker.VideoURL.IndexOf("playlist?") >= 0)
-                e.Result = YouTubeDownloader.GetYouTubePlaylistVideoUrls(worker.VideoURL, mProxyAddress, mProxyPort, mProxyUsename, mProxyPassword, mProxyType);
+                e.Result = YouTubeDownloader.GetYouTubePlaylistVideoUrls(worker.VideoURL, mProxyAddress, mProxyPort, mProxyUsername, mProxyPassword, mProxyType);
             else
-                e.Result = YouTubeDownloader.GetYouTubeVideoUrls(worker.VideoURL, mProxyAddress, mProxyPort, mProxyUsename, mProxyPassword, mProxyType);
+                e.Result = YouTubeDownloader.GetYouTubeVideoUrls(worker.VideoURL, mProxyAddress, mProxyPort, mProxyUsername, mProxyPassword, mProxyType);
         }
 
         void myWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)

@@ -139,7 +139,7 @@ namespace FreeYouTubeToMp3Downloader
         /// paused, and rows whose status text shows a started or converting download. The total is
         /// compared against the parallel download limit, so both sources have to be counted.
         /// </summary>
-        private int GetTotalDownloadProgress()
+        private int GetActiveDownloadCount()
         {
             int tmpTotal=0;
             
@@ -197,10 +197,10 @@ namespace FreeYouTubeToMp3Downloader
             // picked up again.
             Clipboard.Clear();
 
-            int X=-1;
+            int existingIndex=-1;
             // The duplicate test is an exact string match against lstURLs, made after the '&'
-            // trimming. X receives the index of the existing row and stays -1 otherwise.
-            if (IsURLExists(strURL, ref X) == false)
+            // trimming. existingIndex receives the index of the existing row and stays -1 otherwise.
+            if (IsURLExists(strURL, ref existingIndex) == false)
             {
                     
                 // Proxy type 2 needs an address, a port and a username before any request is made.
@@ -433,7 +433,7 @@ namespace FreeYouTubeToMp3Downloader
                                     // A limit box that does not hold a number counts as 2.
                                     if (GetDownloadLimit() != 0)
                                     {
-                                        if (GetDownloadLimit() > GetTotalDownloadProgress())
+                                        if (GetDownloadLimit() > GetActiveDownloadCount())
                                         {
                                             contAutoDownload = true;
                                         }
@@ -451,7 +451,7 @@ namespace FreeYouTubeToMp3Downloader
                                         // not the form controls.
                                         mProxyAddress = txtProxyAddress.Text;
                                         mProxyPort = txtProxyPort.Text;
-                                        mProxyUsename = txtProxyUsername.Text;
+                                        mProxyUsername = txtProxyUsername.Text;
                                         mProxyPassword = txtProxyPassword.Text;
                                         mProxyType=cboProxy.SelectedIndex;
 
@@ -459,7 +459,7 @@ namespace FreeYouTubeToMp3Downloader
                                             Helper.WriteToLog(DateTime.Now.ToString() + " - Auto Downloading " + lstLongTitle.Items[lstVideos.ListCount - 1], Application.StartupPath.Replace(@"\", @"\\") + Helper.Chr(92) + @"FreeYouTubeToMp3Downloader.log");
                                         btnDownload.Enabled = false;
                                         // This status text marks the row as active for
-                                        // GetTotalDownloadProgress and HasDownloadedStarted.
+                                        // GetActiveDownloadCount and HasDownloadedStarted.
                                         lstVideos.set_List(lstVideos.ListCount - 1, "<Border BorderThickness='2' BorderBrush='Orange' Margin='0, 2, 0, 2' Padding='3'><StackPanel Orientation='Horizontal'> <Image Source='" + lstImages.Items[lstVideos.ListCount - 1].ToString() + "'/> <Grid><Grid.ColumnDefinitions><ColumnDefinition Width='Auto'/><ColumnDefinition Width='*'/></Grid.ColumnDefinitions> <Grid.RowDefinitions><RowDefinition/><RowDefinition/></Grid.RowDefinitions> <TextBlock TextAlignment='Left' FontWeight='Bold' Foreground='Navy' Text='    Video Title:'/> <TextBlock TextAlignment='Left' Grid.Row='1' FontWeight='Bold' Foreground='Navy' Text='    Status:'/> <TextBlock Margin='6, 0, 0, 0' Grid.Column='1' Text='" + lstTitle.Items[lstVideos.ListCount - 1].ToString() + "'/> <TextBlock Margin='6, 0, 0, 0' Grid.Column='1' Grid.Row='1' Text='Download Started...Please Wait.'/> </Grid></StackPanel></Border>");
                                         myWorker = new MyBackgroundWorker();
                                         // The worker is given the row index plus copies of that
@@ -495,7 +495,7 @@ namespace FreeYouTubeToMp3Downloader
                             // To redownload, the existing row is selected and removed through the
                             // Remove handler, then the URL is loaded again as new. The recursive
                             // call passes the duplicate check because the old entry is gone.
-                            lstVideos.set_Selected(X, true);
+                            lstVideos.set_Selected(existingIndex, true);
                             btnRemove_Click(null, null);
                             LoadYouTubeURL(strURL);
                         }
@@ -512,42 +512,42 @@ namespace FreeYouTubeToMp3Downloader
         /// </summary>
         private bool CheckIfVideoExistsInPlaylist(string pURL)
         {
-            bool strResult = false;
+            bool exists = false;
             //--------Check if current video exists in memory----------
-            foreach (Tags y in mTags)
+            foreach (Tags tag in mTags)
             {
                 string[] strSplit;
                 strSplit = pURL.Split('?');
 
-                if (y.VideoPlayList != null)
+                if (tag.VideoPlayList != null)
                 {
                     // The ID is taken the same way as when fetching a thumbnail: the text after
                     // the last '?', minus its first two characters.
-                    if (y.VideoPlayList.IndexOf(strSplit[strSplit.Length - 1].Substring(2)) >= 0)
+                    if (tag.VideoPlayList.IndexOf(strSplit[strSplit.Length - 1].Substring(2)) >= 0)
                     {
-                        strResult = true;
+                        exists = true;
                         break;
                     }
                 }
             }
-            return strResult;
+            return exists;
         }
 
         //------------------SEARCHING IN LISTBOX FUNCTION
         private bool IsURLExists(string pURL, ref int pIndex)
         {
-            bool strResult = false;
+            bool exists = false;
             for (int i = 0; i < lstURLs.Items.Count; i++)
             {
                 if (pURL == lstURLs.Items[i].ToString())
                 {
-                    strResult = true;
+                    exists = true;
                     pIndex = i;
                     break;
                 }
             }
 
-            return strResult;
+            return exists;
         }
 
         private RibbonBar RibbonBar()
@@ -557,7 +557,7 @@ namespace FreeYouTubeToMp3Downloader
 
         /// <summary>
         /// Returns true as soon as any row's status shows a download that has started or is
-        /// converting. It relies on the same status strings as GetTotalDownloadProgress.
+        /// converting. It relies on the same status strings as GetActiveDownloadCount.
         /// </summary>
         private bool HasDownloadedStarted()
         {

@@ -26,7 +26,7 @@ namespace FreeYouTubeToMp3Downloader.Tests
 
         private static void ShowSettings(Form1 form, int pane)
         {
-            ShowTab(form, "TabConvertVideo");
+            ShowTab(form, "TabSettings");
             Ui.Get<AxTabControl>(form, "axTabControl1").SelectedItem = pane;
         }
 
@@ -60,7 +60,7 @@ namespace FreeYouTubeToMp3Downloader.Tests
 
         private static string Captions(Form1 form)
         {
-            return string.Join("|", Ui.Get<RibbonTab>(form, "TabConvertVideo").Caption, Ui.Get<RibbonGroup>(form, "GroupAddURL").Caption,
+            return string.Join("|", Ui.Get<RibbonTab>(form, "TabSettings").Caption, Ui.Get<RibbonGroup>(form, "GroupAddURL").Caption,
                 Ui.Get<AxTabControl>(form, "axTabControl1").Item(1).Caption, Ui.Get<CheckBox>(form, "chkAutoLaunch").Text,
                 Ui.Get<Button>(form, "btnShowLog").Text, Ui.Get<AxPushButton>(form, "btnPaste").Caption,
                 Ui.Get<ToolStripMenuItem>(form, "removeToolStripMenuItem").Text, Ui.Get<Label>(form, "lblSampleOutput").Text);
@@ -280,14 +280,14 @@ namespace FreeYouTubeToMp3Downloader.Tests
                 Control list = Ui.Get<GroupBox>(form, "grpBxDownload");
                 AxTabControl tabs = Ui.Get<AxTabControl>(form, "axTabControl1");
                 Control[] panes = { Ui.Get<Control>(form, "paneGeneral"), Ui.Get<Control>(form, "paneAdvance"), Ui.Get<Control>(form, "paneOutput"), Ui.Get<Control>(form, "paneTags") };
-                ShowTab(form, "TabConvertVideo");
+                ShowTab(form, "TabSettings");
                 Assert.True(tabs.Visible && !list.Visible);
                 Assert.Equal(new[] { true, false, false, false }, panes.Select(p => p.Visible));
                 tabs.SelectedItem = 3;
                 Assert.Equal(new[] { false, false, false, true }, panes.Select(p => p.Visible));
                 ShowTab(form, "TabDownloadYouTube");
                 Assert.True(list.Visible && !tabs.Visible);
-                ShowTab(form, "TabConvertVideo");
+                ShowTab(form, "TabSettings");
                 Assert.Equal(new[] { false, false, false, true }, panes.Select(p => p.Visible));
 
                 var seen = Ui.Answer(f => DialogResult.OK);

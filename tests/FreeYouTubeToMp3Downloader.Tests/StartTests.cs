@@ -15,7 +15,7 @@ namespace FreeYouTubeToMp3Downloader.Tests
             try
             {
                 Assert.Equal("Download", Ui.Get<XtremeCommandBars.RibbonTab>(form, "TabDownloadYouTube").Caption);
-                Assert.Equal("Settings", Ui.Get<XtremeCommandBars.RibbonTab>(form, "TabConvertVideo").Caption);
+                Assert.Equal("Settings", Ui.Get<XtremeCommandBars.RibbonTab>(form, "TabSettings").Caption);
                 Assert.True(Ui.Get<GroupBox>(form, "grpBxDownload").Visible);
                 Assert.Equal(0, Ui.Get<AxXtremeSuiteControls.AxListBox>(form, "lstVideos").ListCount);
                 Assert.Equal("Paste", Ui.Get<AxXtremeSuiteControls.AxPushButton>(form, "btnPaste").Caption);
