@@ -68,7 +68,7 @@ namespace FreeYouTubeToMp3Downloader
                 string AudioFolder = "";
                 string Codec = @"copy";
                 string AudioIdTag = pVideoTitle;
-                string AudioTags = " -metadata title=" + Helper.Chr(34) + EscapeArgument(pTag.Title.ToString().Replace("Original_Video_Name", pVideoTitle).Trim()) + Helper.Chr(34);
+                string AudioTags = " -metadata title=" + Helper.Chr(34) + EscapeArgument(pTag.Title.Replace("Original_Video_Name", pVideoTitle).Trim()) + Helper.Chr(34);
                 AudioTags = AudioTags + " -metadata author=" + Helper.Chr(34) + EscapeArgument(pTag.Artist) + Helper.Chr(34);
                 AudioTags = AudioTags + " -metadata album=" + Helper.Chr(34) + EscapeArgument(pTag.Album) + Helper.Chr(34);
                 AudioTags = AudioTags + " -metadata year=" + Helper.Chr(34) + EscapeArgument(pTag.Year) + Helper.Chr(34);
@@ -278,7 +278,7 @@ namespace FreeYouTubeToMp3Downloader
                             else if (pAudioFormat.IndexOf("Lame Extreme") >= 0) LameQuality = "--preset extreme -m j" + Bitratetype + " ";
                             else if (pAudioFormat.IndexOf("Lame Standard") >= 0) LameQuality = "--preset standard -m j" + Bitratetype + " ";
                             //The artwork only when its file is there (a thumbnail may not have been fetched): lame refuses a missing one and adds no tags
-                            ps.StartInfo.Arguments = LameQuality + "--tt " + Helper.Chr(34) + EscapeArgument(pTag.Title.ToString().Replace("Original_Video_Name", pVideoTitle).Trim()) + Helper.Chr(34) +
+                            ps.StartInfo.Arguments = LameQuality + "--tt " + Helper.Chr(34) + EscapeArgument(pTag.Title.Replace("Original_Video_Name", pVideoTitle).Trim()) + Helper.Chr(34) +
                                 " --ta " + Helper.Chr(34) + EscapeArgument(pTag.Artist) + Helper.Chr(34) +
                                 " --tl " + Helper.Chr(34) + EscapeArgument(pTag.Album) + Helper.Chr(34) +
                                 " --ty " + Helper.Chr(34) + EscapeArgument(pTag.Year) + Helper.Chr(34) +
@@ -309,7 +309,7 @@ namespace FreeYouTubeToMp3Downloader
                         if (File.Exists(AudioOutput) == true)
                         {
                             if (pAddToiTunes == true)
-                                AddToiTunes(AudioOutput, pTag.Title.ToString().Trim(), pEnableLogging);
+                                AddToiTunes(AudioOutput, pTag.Title.Trim(), pEnableLogging);
 
                             return true;
                         }

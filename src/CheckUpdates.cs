@@ -62,9 +62,7 @@ namespace FreeYouTubeToMp3Downloader
 
         private static AmazonS3 GetS3Client()
         {
-            AmazonS3 s3Client = AWSClientFactory.CreateAmazonS3Client(S3_ACCESSKEY, S3_SECRETKEY);
-          
-            return s3Client;
+            return AWSClientFactory.CreateAmazonS3Client(S3_ACCESSKEY, S3_SECRETKEY);
         }
 
         private static Boolean IsOutdated(AmazonS3 s3Client)

@@ -1078,28 +1078,28 @@ namespace FreeYouTubeToMp3Downloader
 
 		private void chkSkipIfExists_CheckedChanged(object sender, System.EventArgs e)
 		{
-			RegistryHelper.SaveSetting(c_App, chkSkipIfExists.Name, ((chkSkipIfExists.Checked) ? "true" : "false").ToString());
+			RegistryHelper.SaveSetting(c_App, chkSkipIfExists.Name, chkSkipIfExists.Checked ? "true" : "false");
 		}
 
 		private void chkAutoLaunch_CheckedChanged(object sender, System.EventArgs e)
 		{
-			RegistryHelper.SaveSetting(c_App, chkAutoLaunch.Name, ((chkAutoLaunch.Checked) ? "true" : "false").ToString());
+			RegistryHelper.SaveSetting(c_App, chkAutoLaunch.Name, chkAutoLaunch.Checked ? "true" : "false");
 			Helper.LoadOnWindowsStartup(c_App, chkAutoLaunch.Checked);
 		}
 
 		private void chkTurnOff_CheckedChanged(object sender, System.EventArgs e)
 		{
-			RegistryHelper.SaveSetting(c_App, chkTurnOff.Name, ((chkTurnOff.Checked) ? "true" : "false").ToString());
+			RegistryHelper.SaveSetting(c_App, chkTurnOff.Name, chkTurnOff.Checked ? "true" : "false");
 		}
 
 		private void chkAddToiTunes_CheckedChanged(object sender, System.EventArgs e)
 		{
-			RegistryHelper.SaveSetting(c_App, chkAddToiTunes.Name, ((chkAddToiTunes.Checked) ? "true" : "false").ToString());
+			RegistryHelper.SaveSetting(c_App, chkAddToiTunes.Name, chkAddToiTunes.Checked ? "true" : "false");
 		}
 
 		private void chkUseCookies_CheckedChanged(object sender, System.EventArgs e)
 		{
-			RegistryHelper.SaveSetting(c_App, chkUseCookies.Name, ((chkUseCookies.Checked) ? "true" : "false").ToString());
+			RegistryHelper.SaveSetting(c_App, chkUseCookies.Name, chkUseCookies.Checked ? "true" : "false");
 		}
 
 		private void cboLanguages_SelectedIndexChanged(object sender, System.EventArgs e)
@@ -1176,7 +1176,7 @@ namespace FreeYouTubeToMp3Downloader
 
 		private void chkAutoPaste_CheckedChanged(object sender, System.EventArgs e)
 		{
-			RegistryHelper.SaveSetting(c_App, chkAutoPaste.Name, ((chkAutoPaste.Checked) ? "true" : "false").ToString());
+			RegistryHelper.SaveSetting(c_App, chkAutoPaste.Name, chkAutoPaste.Checked ? "true" : "false");
 
 			//Activate the AutoPaste function
 			if (chkAutoPaste.Checked)
@@ -1190,22 +1190,22 @@ namespace FreeYouTubeToMp3Downloader
 
 		private void chkAutoDownload_CheckedChanged(object sender, System.EventArgs e)
 		{
-			RegistryHelper.SaveSetting(c_App, chkAutoDownload.Name, ((chkAutoDownload.Checked) ? "true" : "false").ToString());
+			RegistryHelper.SaveSetting(c_App, chkAutoDownload.Name, chkAutoDownload.Checked ? "true" : "false");
 		}
 
 		private void chkNotifyPlaylist_CheckedChanged(object sender, System.EventArgs e)
 		{
-			RegistryHelper.SaveSetting(c_App, chkNotifyPlaylist.Name, ((chkNotifyPlaylist.Checked) ? "true" : "false").ToString());
+			RegistryHelper.SaveSetting(c_App, chkNotifyPlaylist.Name, chkNotifyPlaylist.Checked ? "true" : "false");
 		}
 
 		private void chkNotifyURL_CheckedChanged(object sender, System.EventArgs e)
 		{
-			RegistryHelper.SaveSetting(c_App, chkNotifyURL.Name, ((chkNotifyURL.Checked) ? "true" : "false").ToString());
+			RegistryHelper.SaveSetting(c_App, chkNotifyURL.Name, chkNotifyURL.Checked ? "true" : "false");
 		}
 
 		private void chkEnableLogging_CheckedChanged(object sender, System.EventArgs e)
 		{
-			RegistryHelper.SaveSetting(c_App, chkEnableLogging.Name, ((chkEnableLogging.Checked) ? "true" : "false").ToString());
+			RegistryHelper.SaveSetting(c_App, chkEnableLogging.Name, chkEnableLogging.Checked ? "true" : "false");
 		}
 
 		private void cboProxy_SelectedIndexChanged(object sender, System.EventArgs e)
@@ -1288,7 +1288,7 @@ namespace FreeYouTubeToMp3Downloader
 
 		private void chkAddNumber_CheckedChanged(object sender, System.EventArgs e)
 		{
-			RegistryHelper.SaveSetting(c_App, chkAddNumber.Name, ((chkAddNumber.Checked) ? "true" : "false").ToString());
+			RegistryHelper.SaveSetting(c_App, chkAddNumber.Name, chkAddNumber.Checked ? "true" : "false");
 
 			if (chkAddNumber.Checked)
 				chkSeparateNumber.Enabled = true;
@@ -1298,12 +1298,12 @@ namespace FreeYouTubeToMp3Downloader
 
 		private void chkSeparateNumber_CheckedChanged(object sender, System.EventArgs e)
 		{
-			RegistryHelper.SaveSetting(c_App, chkSeparateNumber.Name, ((chkSeparateNumber.Checked) ? "true" : "false").ToString());
+			RegistryHelper.SaveSetting(c_App, chkSeparateNumber.Name, chkSeparateNumber.Checked ? "true" : "false");
 		}
 
 		private void chkIncludeOrig_CheckedChanged(object sender, System.EventArgs e)
 		{
-			RegistryHelper.SaveSetting(c_App, chkIncludeOrig.Name, ((chkIncludeOrig.Checked) ? "true" : "false").ToString());
+			RegistryHelper.SaveSetting(c_App, chkIncludeOrig.Name, chkIncludeOrig.Checked ? "true" : "false");
 			if (cboSeparatingChar.SelectedIndex != -1)
 				lblSampleOutput.Text = StringTable.Get("OUTPUT_SAMPLEOUT") + "#" +
 				((txtPrefix.Text != "") ? txtPrefix.Text : "") + ((chkIncludeOrig.Checked) ? mSeparateChar[cboSeparatingChar.SelectedIndex] + "Original_Video_Name" : "") +
@@ -1314,7 +1314,7 @@ namespace FreeYouTubeToMp3Downloader
 
 		private void chkIncludeDownload_CheckedChanged(object sender, System.EventArgs e)
 		{
-			RegistryHelper.SaveSetting(c_App, chkIncludeDownload.Name, ((chkIncludeDownload.Checked) ? "true" : "false").ToString());
+			RegistryHelper.SaveSetting(c_App, chkIncludeDownload.Name, chkIncludeDownload.Checked ? "true" : "false");
 			if (cboSeparatingChar.SelectedIndex != -1)
 				lblSampleOutput.Text = StringTable.Get("OUTPUT_SAMPLEOUT") + "#" +
 				((txtPrefix.Text != "") ? txtPrefix.Text : "") + ((chkIncludeOrig.Checked) ? mSeparateChar[cboSeparatingChar.SelectedIndex] + "Original_Video_Name" : "") +
@@ -1325,7 +1325,7 @@ namespace FreeYouTubeToMp3Downloader
 
 		private void chkIncludeUpload_CheckedChanged(object sender, System.EventArgs e)
 		{
-			RegistryHelper.SaveSetting(c_App, chkIncludeUpload.Name, ((chkIncludeUpload.Checked) ? "true" : "false").ToString());
+			RegistryHelper.SaveSetting(c_App, chkIncludeUpload.Name, chkIncludeUpload.Checked ? "true" : "false");
 			if (cboSeparatingChar.SelectedIndex != -1)
 				lblSampleOutput.Text = StringTable.Get("OUTPUT_SAMPLEOUT") + "#" +
 				((txtPrefix.Text != "") ? txtPrefix.Text : "") + ((chkIncludeOrig.Checked) ? mSeparateChar[cboSeparatingChar.SelectedIndex] + "Original_Video_Name" : "") +
@@ -1336,12 +1336,12 @@ namespace FreeYouTubeToMp3Downloader
 
 		private void chkSaveOriginal_CheckedChanged(object sender, System.EventArgs e)
 		{
-			RegistryHelper.SaveSetting(c_App, chkSaveOriginal.Name, ((chkSaveOriginal.Checked) ? "true" : "false").ToString());
+			RegistryHelper.SaveSetting(c_App, chkSaveOriginal.Name, chkSaveOriginal.Checked ? "true" : "false");
 		}
 
 		private void chkOverwriteExist_CheckedChanged(object sender, System.EventArgs e)
 		{
-			RegistryHelper.SaveSetting(c_App, chkOverwriteExist.Name, ((chkOverwriteExist.Checked) ? "true" : "false").ToString());
+			RegistryHelper.SaveSetting(c_App, chkOverwriteExist.Name, chkOverwriteExist.Checked ? "true" : "false");
 		}
 
 		private void txtOutputFolder_TextChanged(object sender, System.EventArgs e)
@@ -1366,27 +1366,27 @@ namespace FreeYouTubeToMp3Downloader
 
 		private void chkAutoNumber_CheckedChanged(object sender, System.EventArgs e)
 		{
-			RegistryHelper.SaveSetting(c_App, chkAutoNumber.Name, ((chkAutoNumber.Checked) ? "true" : "false").ToString());
+			RegistryHelper.SaveSetting(c_App, chkAutoNumber.Name, chkAutoNumber.Checked ? "true" : "false");
 		}
 
 		private void chkUseYoutubeTitle_CheckedChanged(object sender, System.EventArgs e)
 		{
-			RegistryHelper.SaveSetting(c_App, chkUseYoutubeTitle.Name, ((chkUseYoutubeTitle.Checked) ? "true" : "false").ToString());
+			RegistryHelper.SaveSetting(c_App, chkUseYoutubeTitle.Name, chkUseYoutubeTitle.Checked ? "true" : "false");
 		}
 
 		private void chkAutoComplete_CheckedChanged(object sender, System.EventArgs e)
 		{
-			RegistryHelper.SaveSetting(c_App, chkAutoComplete.Name, ((chkAutoComplete.Checked) ? "true" : "false").ToString());
+			RegistryHelper.SaveSetting(c_App, chkAutoComplete.Name, chkAutoComplete.Checked ? "true" : "false");
 		}
 
 		private void chkUseYear_CheckedChanged(object sender, EventArgs e)
 		{
-			RegistryHelper.SaveSetting(c_App, chkUseYear.Name, ((chkUseYear.Checked) ? "true" : "false").ToString());
+			RegistryHelper.SaveSetting(c_App, chkUseYear.Name, chkUseYear.Checked ? "true" : "false");
 		}
 
 		private void chkAddArtwork_CheckedChanged(object sender, EventArgs e)
 		{
-			RegistryHelper.SaveSetting(c_App, chkAddArtwork.Name, ((chkAddArtwork.Checked) ? "true" : "false").ToString());
+			RegistryHelper.SaveSetting(c_App, chkAddArtwork.Name, chkAddArtwork.Checked ? "true" : "false");
 		}
 
 		private void txtDefaultComment_TextChanged(object sender, System.EventArgs e)

@@ -36,7 +36,6 @@ namespace FreeYouTubeToMp3Downloader
                         {
                             // fCount is the 1-based position of the current file in Files. It
                             // stays 0 if the current file is not in the list.
-                            FileDownloader.FileInfo fi = downloader.CurrentFile;
                             int fCount = 0;
                             for (int i = 0; i < downloader.Files.Count; i++)
                                 if (downloader.CurrentFile.Equals(downloader.Files[i]))
@@ -44,7 +43,7 @@ namespace FreeYouTubeToMp3Downloader
                                     fCount = i + 1;
                                     break;
                                 }
-                            Double progressCount = (downloader.CurrentFilePercentage());
+                            Double progressCount = downloader.CurrentFilePercentage();
 
                             // Comparing the text form catches a NaN percentage, which the progress
                             // bar width and label cannot use. NaN never equals itself, so a plain
@@ -61,7 +60,7 @@ namespace FreeYouTubeToMp3Downloader
                         }
                         else
                         {
-                            Double progressCount = (downloader.CurrentFilePercentage());
+                            Double progressCount = downloader.CurrentFilePercentage();
 
                             if ((progressCount + "%") == "NaN%") progressCount = 0;
 

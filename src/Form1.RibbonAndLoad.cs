@@ -296,8 +296,7 @@ namespace FreeYouTubeToMp3Downloader
             CommandBars.Options.UseDisabledIcons = false;
             CommandBars.Options.SetIconSize(true, 32, 32);
 
-            ToolTipContext pToolTipContext = null;
-            pToolTipContext = CommandBars.ToolTipContext;
+            ToolTipContext pToolTipContext = CommandBars.ToolTipContext;
             pToolTipContext.Style = XTPToolTipStyle.xtpToolTipOffice2007;
             pToolTipContext.ShowTitleAndDescription(true, XTPToolTipIcon.xtpToolTipIconNone);
             pToolTipContext.SetMargin(2, 2, 2, 2);
@@ -313,8 +312,7 @@ namespace FreeYouTubeToMp3Downloader
             MyRibbonBar = CommandBars.AddRibbonBar("The Ribbon");
             MyRibbonBar.EnableDocking(XTPToolBarFlags.xtpFlagStretched);
 
-            CommandBarPopup sysbtn = null;
-            sysbtn = MyRibbonBar.AddSystemButton();
+            CommandBarPopup sysbtn = MyRibbonBar.AddSystemButton();
             sysbtn.IconId = 9000;
             sysbtn.SetIconSize(32, 32);
             sysbtn.CommandBar.Controls.Add(XTPControlType.xtpControlButton, 9004, StringTable.Get("ABOUT_SOFTWARE"), false, false);
@@ -409,8 +407,7 @@ namespace FreeYouTubeToMp3Downloader
                 System.IO.FileInfo[] mp3Files = dir.GetFiles("*.mp3");
                 for (int i = 0; i < mp3Files.Length; i++)
                 {
-                    System.IO.FileInfo fi = mp3Files[i];
-                    fi.Delete();
+                    mp3Files[i].Delete();
                 }
             }
             catch (Exception ex)
@@ -453,8 +450,7 @@ namespace FreeYouTubeToMp3Downloader
             LoadIcons();
             CreateRibbonBar();
 
-            XtremeCommandBars.StatusBar pStatusBar = null;
-            pStatusBar = CommandBars.StatusBar;
+            XtremeCommandBars.StatusBar pStatusBar = CommandBars.StatusBar;
             pStatusBar.Visible = true;
             pStatusBar.AddPane(0);
             pStatusBar.AddPane(59137); // Caps Lock
@@ -501,10 +497,10 @@ namespace FreeYouTubeToMp3Downloader
             chkSkipIfExists.Checked = false;
 
             // Load Form Setting
-            chkAutoLaunch.Checked = Helper.iif(RegistryHelper.GetSetting(c_App, chkAutoLaunch.Name, "false") == "true", true, false);
-            chkTurnOff.Checked = Helper.iif(RegistryHelper.GetSetting(c_App, chkTurnOff.Name, "false") == "true", true, false);
-            chkAddToiTunes.Checked = Helper.iif(RegistryHelper.GetSetting(c_App, chkAddToiTunes.Name, "false") == "true", true, false);
-            chkUseCookies.Checked = Helper.iif(RegistryHelper.GetSetting(c_App, chkUseCookies.Name, "true") == "true", true, false);
+            chkAutoLaunch.Checked = RegistryHelper.GetSetting(c_App, chkAutoLaunch.Name, "false") == "true";
+            chkTurnOff.Checked = RegistryHelper.GetSetting(c_App, chkTurnOff.Name, "false") == "true";
+            chkAddToiTunes.Checked = RegistryHelper.GetSetting(c_App, chkAddToiTunes.Name, "false") == "true";
+            chkUseCookies.Checked = RegistryHelper.GetSetting(c_App, chkUseCookies.Name, "true") == "true";
             txtDownloadLimit.Text = RegistryHelper.GetSetting(c_App, txtDownloadLimit.Name, "3");
             cboLanguages.SelectedIndex = Convert.ToInt16(RegistryHelper.GetSetting(c_App, cboLanguages.Name, "0"));
             // The format is restored before the audio quality because the quality default depends
@@ -516,11 +512,11 @@ namespace FreeYouTubeToMp3Downloader
             else
                 cboAudioQuality.SelectedIndex = Convert.ToInt16(RegistryHelper.GetSetting(c_App, cboAudioQuality.Name, "0"));
 
-            chkAutoPaste.Checked = Helper.iif(RegistryHelper.GetSetting(c_App, chkAutoPaste.Name, "false") == "true", true, false);
-            chkAutoDownload.Checked = Helper.iif(RegistryHelper.GetSetting(c_App, chkAutoDownload.Name, "false") == "true", true, false);
-            chkNotifyPlaylist.Checked = Helper.iif(RegistryHelper.GetSetting(c_App, chkNotifyPlaylist.Name, "true") == "true", true, false);
-            chkNotifyURL.Checked = Helper.iif(RegistryHelper.GetSetting(c_App, chkNotifyURL.Name, "true") == "true", true, false);
-            chkEnableLogging.Checked = Helper.iif(RegistryHelper.GetSetting(c_App, chkEnableLogging.Name, "false") == "true", true, false);
+            chkAutoPaste.Checked = RegistryHelper.GetSetting(c_App, chkAutoPaste.Name, "false") == "true";
+            chkAutoDownload.Checked = RegistryHelper.GetSetting(c_App, chkAutoDownload.Name, "false") == "true";
+            chkNotifyPlaylist.Checked = RegistryHelper.GetSetting(c_App, chkNotifyPlaylist.Name, "true") == "true";
+            chkNotifyURL.Checked = RegistryHelper.GetSetting(c_App, chkNotifyURL.Name, "true") == "true";
+            chkEnableLogging.Checked = RegistryHelper.GetSetting(c_App, chkEnableLogging.Name, "false") == "true";
 
             // The proxy entries must be added before the saved index is restored, or an index
             // above -1 would be out of range.
@@ -539,24 +535,24 @@ namespace FreeYouTubeToMp3Downloader
             txtPrefix.Text = RegistryHelper.GetSetting(c_App, txtPrefix.Name, "");
             txtPostfix.Text = RegistryHelper.GetSetting(c_App, txtPostfix.Name, "");
             cboSeparatingChar.SelectedIndex = Convert.ToInt16(RegistryHelper.GetSetting(c_App, cboSeparatingChar.Name, "0"));
-            chkAddNumber.Checked = Helper.iif(RegistryHelper.GetSetting(c_App, chkAddNumber.Name, "false") == "true", true, false);
-            chkSeparateNumber.Checked = Helper.iif(RegistryHelper.GetSetting(c_App, chkSeparateNumber.Name, "false") == "true", true, false);
+            chkAddNumber.Checked = RegistryHelper.GetSetting(c_App, chkAddNumber.Name, "false") == "true";
+            chkSeparateNumber.Checked = RegistryHelper.GetSetting(c_App, chkSeparateNumber.Name, "false") == "true";
 
-            chkIncludeOrig.Checked = Helper.iif(RegistryHelper.GetSetting(c_App, chkIncludeOrig.Name, "true") == "true", true, false);
-            chkIncludeDownload.Checked = Helper.iif(RegistryHelper.GetSetting(c_App, chkIncludeDownload.Name, "false") == "true", true, false);
-            chkIncludeUpload.Checked = Helper.iif(RegistryHelper.GetSetting(c_App, chkIncludeUpload.Name, "false") == "true", true, false);
+            chkIncludeOrig.Checked = RegistryHelper.GetSetting(c_App, chkIncludeOrig.Name, "true") == "true";
+            chkIncludeDownload.Checked = RegistryHelper.GetSetting(c_App, chkIncludeDownload.Name, "false") == "true";
+            chkIncludeUpload.Checked = RegistryHelper.GetSetting(c_App, chkIncludeUpload.Name, "false") == "true";
 
-            chkSaveOriginal.Checked = Helper.iif(RegistryHelper.GetSetting(c_App, chkSaveOriginal.Name, "false") == "true", true, false);
-            chkOverwriteExist.Checked = Helper.iif(RegistryHelper.GetSetting(c_App, chkOverwriteExist.Name, "false") == "true", true, false);
+            chkSaveOriginal.Checked = RegistryHelper.GetSetting(c_App, chkSaveOriginal.Name, "false") == "true";
+            chkOverwriteExist.Checked = RegistryHelper.GetSetting(c_App, chkOverwriteExist.Name, "false") == "true";
             
             txtOutputFolder.Text = RegistryHelper.GetSetting(c_App, txtOutputFolder.Name, "C:\\");
 
-            chkAutoNumber.Checked = Helper.iif(RegistryHelper.GetSetting(c_App, chkAutoNumber.Name, "true") == "true", true, false);
-            chkUseYoutubeTitle.Checked = Helper.iif(RegistryHelper.GetSetting(c_App, chkUseYoutubeTitle.Name, "true") == "true", true, false);
-            chkAutoComplete.Checked = Helper.iif(RegistryHelper.GetSetting(c_App, chkAutoComplete.Name, "false") == "true", true, false);
-            chkUseYear.Checked = Helper.iif(RegistryHelper.GetSetting(c_App, chkUseYear.Name, "false") == "true", true, false);
+            chkAutoNumber.Checked = RegistryHelper.GetSetting(c_App, chkAutoNumber.Name, "true") == "true";
+            chkUseYoutubeTitle.Checked = RegistryHelper.GetSetting(c_App, chkUseYoutubeTitle.Name, "true") == "true";
+            chkAutoComplete.Checked = RegistryHelper.GetSetting(c_App, chkAutoComplete.Name, "false") == "true";
+            chkUseYear.Checked = RegistryHelper.GetSetting(c_App, chkUseYear.Name, "false") == "true";
 
-            chkAddArtwork.Checked = Helper.iif(RegistryHelper.GetSetting(c_App, chkAddArtwork.Name, "true") == "true", true, false);
+            chkAddArtwork.Checked = RegistryHelper.GetSetting(c_App, chkAddArtwork.Name, "true") == "true";
             txtDefaultComment.Text = RegistryHelper.GetSetting(c_App, txtDefaultComment.Name, "http://downloader.example");
 
             System.Globalization.CultureInfo cultureInfo = StringTable.CurrentCulture;

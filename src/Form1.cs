@@ -516,8 +516,7 @@ namespace FreeYouTubeToMp3Downloader
             //--------Check if current video exists in memory----------
             foreach (Tags tag in mTags)
             {
-                string[] strSplit;
-                strSplit = pURL.Split('?');
+                string[] strSplit = pURL.Split('?');
 
                 if (tag.VideoPlayList != null)
                 {

@@ -61,21 +61,16 @@ namespace FreeYouTubeToMp3Downloader
                     using (Stream responseStream = new System.IO.BufferedStream(response.ResponseStream))
                     {
                         byte[] chunk = new byte[1024 * 8];
-                        int recieve = 0;
-                        int recievedpercent = 0;
+                        int received = 0;
                         double size = this.S3RemoteFileSize;
-                        int integerrecievedpercent = 0;
 
                         //Reading Bytes from response.ResponseStream
                         int bytesRead;
                         while ((bytesRead = responseStream.Read(chunk, 0, chunk.Length)) > 0)
                         {
                             mem.Write(chunk, 0, bytesRead);
-                            recieve += bytesRead;
-                            recievedpercent = recieve;
-                            double dpercent = recievedpercent / size;
-                            integerrecievedpercent = (int)(dpercent * 100);
-                            backgroundWorker1.ReportProgress(integerrecievedpercent);
+                            received += bytesRead;
+                            backgroundWorker1.ReportProgress((int)(received / size * 100));
                         }
                         return mem;
                     }
