@@ -116,9 +116,9 @@ namespace FreeYouTubeToMp3Downloader
 
         private void lstVideos_KeyUp(object sender, AxXtremeSuiteControls._DListBoxEvents_KeyUpEvent e)
         {
-            // 86 is the virtual key code for V. Only the key is tested, so a plain V release also
+            // Only the key is tested, so a plain V release also
             // pastes whatever text is on the clipboard.
-            if (e.keyCode == 86)
+            if (e.keyCode == (int)Keys.V)
             {
                 string sURL = "";
                 if(Clipboard.ContainsText()) sURL = Clipboard.GetText();
